@@ -105,13 +105,13 @@ public class CalbeviaDatabaseScheduler : MonoBehaviour
                 // Task types other than execute and query are dequeued and dropped.
                 switch (task.type)
                 {
-                    case CalbeviaDBTaskType.DB_TASK_EXECUTE:
+                    case CalbeviaDBTaskType.SQLEXECUTE:
                         {
                             CalbeviaDBExecuteTask execTask = (CalbeviaDBExecuteTask)task;
                             execTask.callback(execTask.returnValue, (object[])execTask.returnParams);
                         }
                         break;
-                    case CalbeviaDBTaskType.DB_TASK_QUERY:
+                    case CalbeviaDBTaskType.SQLQUERY:
                         {
                             CalbeviaDBQueryTask queryTask = (CalbeviaDBQueryTask)task;
                             queryTask.callback(queryTask.returnValue, queryTask.result);

@@ -1,5 +1,4 @@
 using BraroDor;
-using GameFramework;
 using UnityEngine;
 
 public class SOLMEZA_GameLogicClient : MonoBehaviour

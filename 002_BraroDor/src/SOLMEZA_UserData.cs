@@ -1,5 +1,4 @@
 using BraroDor;
-using GameFramework;
 using UnityEngine;
 
 /// <summary>
