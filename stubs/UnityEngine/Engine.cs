@@ -323,7 +323,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.DeclaringType == typeof(MonoBehaviour)) continue;
+                    // Only what the engine serializes is copied: public fields of the game's
+                    // scripts, and the engine components' own values.
+                    bool engineOwn = t.Assembly == typeof(Engine).Assembly;
+                    if (f.IsNotSerialized || (engineOwn ? t == typeof(MonoBehaviour) : !f.IsPublic)) continue;
                     object v = f.GetValue(src);
                     if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
                     f.SetValue(dst, v);
