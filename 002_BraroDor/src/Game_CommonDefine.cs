@@ -2,35 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public enum Game_ID_Enum
-{
-    Tetris,
-    SupReel,
-    King76,
-    Stack,
-    SimpleStack,
-    Othello,
-    Monster,
-    BusAge,
-    FireAss,
-    KingOfFighter,
-    LastWar,
-    TimeShoot,
-    AutoLight,
-    continue_7= 10,
-    Gang,
-    Timing,
-    Attack44,
-    OthelloGirl,
-    ShakeAK47,
-    Tekken7,
-    WMummy,
-    VKunoichi,
-    VSoldier,
-
-    None = 99,
-}
-
 public class Game_CommonDefine : MonoBehaviour
 {
     public static bool g_DedicatedServer = false;

@@ -128,7 +128,7 @@ public class Game_CommonRoom : MonoBehaviour {
 		Network.isMessageQueueRunning = true;
 		Network.SetSendingEnabled( 0, true );
 
-		if( Game_CommonDefine.g_GameID == Game_ID_Enum.NONE )
+		if( Game_CommonDefine.g_GameID == Game_ID_Enum.None )
 		{
 			Game_CommonDefine.g_RoomInfo = "RoomName,1,2,3,90,Private";
 
@@ -302,7 +302,7 @@ public class Game_CommonRoom : MonoBehaviour {
 				}
 			}
 
-			if( Game_CommonDefine.g_GameID == Game_ID_Enum.NONE )
+			if( Game_CommonDefine.g_GameID == Game_ID_Enum.None )
 			{
 				GUI.Button( new Rect( W*38.0f, H*50, W*24.0f, H*12.0f ), string.Empty, "StartGame_On" );
 			}

@@ -85,7 +85,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
         {
 			if (nextSceneName == "SOLMEZA_MainMenu")
 			{
-				SOLMEZA_GlobalProcess.ReturnMainMenu();
+				SOLMEZA_GlobalProcess.ReturnMainMenu(false);
 			}
 			else
 			{

@@ -61,7 +61,7 @@ public class SOLMEZA_DifficultyMenuProcess : MonoBehaviour {
             {
                 if (nextSceneName == "SOLMEZA_MainMenu")
                 {
-                    SOLMEZA_GlobalProcess.ReturnMainMenu();
+                    SOLMEZA_GlobalProcess.ReturnMainMenu(false);
                 }
                 else
                 {
@@ -329,7 +329,7 @@ public class SOLMEZA_DifficultyMenuProcess : MonoBehaviour {
 		// Example: the third entry (menuIndex 2) sets GameLevel to 3. The avatar is set up before
 		// the level load coroutine starts.
 		SOLMEZA_GameProcess.GameLevel = menuIndex + 1;
-        SOLMEZA_GameProcess.InitAvatar();
+        SOLMEZA_GameProcess.InitAvatar(true);
 		StartCoroutine(SOLMEZA_GlobalProcess.LoadGameLevel());
 	}
 }

@@ -42,6 +42,10 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	
 	public static int Game1P = 1;
 	public static int Game2P = 3;
+	public const int ONE_PLAY = 1;
+	public const int VERSUS_PLAY = 2;
+	public const int TRAINING_PLAY = 3;
+	public const int ONLINE_PLAY = 4;
 	public static int GameMode = 1;
 	public static int GameLevel = 3;
 	public static int GamePlace = 1;

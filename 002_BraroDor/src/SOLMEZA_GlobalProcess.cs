@@ -33,6 +33,14 @@ public class SOLMEZA_GlobalProcess : MonoBehaviour
 	/// 代理商版本類型。 0：原版 1:代理商 2:電視台版 3：代理商試玩 4：代理商完整版 5：完整版 6：評鑑體驗版
 	/// </summary>
 	public static int g_VersionType = 3;
+	/// <summary>
+	/// 主選單的版面，以 g_VersionType 選取：代理商試玩 (3) 提供完整版入口，代理商完整版 (4) 沒有。
+	/// </summary>
+	public const int VERSION_COMMON = 3;
+	public const int VERSION_NY = 4;
+	public const int VERSION_CE = 1;
+	public const int VERSION_MV = 2;
+	public const int VERSION_SUBC = 6;
 	
 	public static bool g_IsEditDevMode = false;
 	public static bool g_IsReadFile = false;

@@ -57,6 +57,7 @@ public class SOLMEZA_MenuObject : MonoBehaviour
                 break;
 
             case SOLMEZA_MenuState.Active:
+            case SOLMEZA_MenuState.ShowSelect:
 
                 if(this.materialList) {
                     this.renderer.materials = this.materialActiveList;
@@ -67,6 +68,7 @@ public class SOLMEZA_MenuObject : MonoBehaviour
                 break;
 
             case SOLMEZA_MenuState.DisActive:
+            case SOLMEZA_MenuState.HideSelect:
 
                 if(this.materialList) {
                     this.renderer.materials = this.materialDisActiveList;

@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum SOLMEZA_AvatarPart
-{
-	Hair,
-	Body,
-	Hand,
-	Foot,
-	Shoes,
-	Mask,
-};
-
 /// <summary>
 /// Swaps face, body, hand, foot and shoe materials and the mask object on a fighter. Arrow keys
 /// step through parts and indices.

@@ -25,8 +25,8 @@ public class SOLMEZA_SkillItemMenuProcess : MonoBehaviour {
 	void Awake () {
 		TextureTable.Clear();
 		// Texture names must be unique; Hashtable.Add throws on a duplicate name.
-		foreach (Texture2D obj in TextureResourceList) {
-			TextureTable.Add(obj.name, obj);
+		foreach (Texture2D tex in TextureResourceList) {
+			TextureTable.Add(tex.name, tex);
 		}
 
 		for (int i = 0; i < 3; i++) {

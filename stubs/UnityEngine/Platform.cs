@@ -36,9 +36,10 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get { return _real; } }
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad { get { return _time - _levelStart; } }
-        internal static void Advance(float dt) { deltaTime = dt * timeScale; _time += deltaTime; _real += dt; }
+        public static int frameCount { get; private set; }
+        internal static void Advance(float dt) { deltaTime = dt * timeScale; _time += deltaTime; _real += dt; frameCount++; }
         internal static void LevelLoaded() { _levelStart = _time; }
-        internal static void Reset() { _time = _real = _levelStart = 0; deltaTime = 0; timeScale = 1f; }
+        internal static void Reset() { _time = _real = _levelStart = 0; deltaTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public sealed class WaitForSeconds

@@ -100,6 +100,8 @@ public enum SOLMEZA_MenuState
 	DisActive=3,
 	DisEnable=4,
 	TextureIndex=5,
+	ShowSelect=6,
+	HideSelect=7,
 };
 
 public enum SOLMEZA_AvatarPart {
@@ -128,30 +130,13 @@ public enum SOLMEZA_LogType
 }
 
 
-public enum SOLMEZA_GameState
+/// <summary>
+/// Game Zone 控制器的連線狀態。
+/// </summary>
+public enum enumDeviceStatus
 {
-	None=0,
-	
-	ShowWait=1,
-	Show=2,
-	Start=3,
-
-	Enter=4,
-	ReadyWait=5,
-	ReadyCount =6,
-	FightWait=7,
-	Fight=8,
-	LeaveWait=9,
-	Leave=10,
-	Rest=11,
-	Fall=12,
-	FallCount=13,
-	StandUp=14,
-
-	WinLose=15,
-	Over=16,
-
-	NetWait=17
+	Disconnected=0,
+	Connected=1
 };
 
 public enum enumStage
@@ -165,7 +150,121 @@ public enum enumStage
 public enum DetectState
 {
 	Normal=0,	
-	Pick2PQRCode=1
+	Pick2PQRCode=1,
+	Pick=2
+};
+
+/// <summary>
+/// 人物動作類型，即 SOLMEZA_PlayerAction.ActionType 的數值。
+/// </summary>
+public enum eActionStatus
+{
+	WAIT=0,
+	ATTACK=1,
+	BLOCK=2,
+	DODGE=3,
+	INJURE=4,
+	DRUNK=5,
+	PANT=6,
+	HOLD=7,
+	WAS_HOLD=8,
+	FALL=9
+};
+
+public enum eAttackPart
+{
+	HEAD=1,
+	BODY=2,
+	HALF_HEAD=3,
+	HALF_BODY=4,
+	UNIQUE_SKILL=5
+};
+
+public enum eAttackDir
+{
+	LEFT=0,
+	RIGHT=1
+};
+
+/// <summary>
+/// SOLMEZA_GameProcess.MovePlayer 的移動方向。 1:Forward 2:Back
+/// </summary>
+public enum eMoveDirection
+{
+	FRONT=1,
+	BACKWARD=2
+};
+
+/// <summary>
+/// SOLMEZA_PlayerCamera.cameraShake 的類型 (0 左右, 1 上下) 與次數。
+/// </summary>
+public enum eShakeType
+{
+	SMALL_SHAKE=0,
+	BIG_SHAKE=1
+};
+
+public enum eShakeLevel
+{
+	LEVEL_1=1,
+	LEVEL_2=2,
+	LEVEL_3=3,
+	LEVEL_4=4,
+	LEVEL_5=5
+};
+
+/// <summary>
+/// SpecialStateVal / SpecialStateTime 的索引。
+/// </summary>
+public enum eSpecialStatus
+{
+	NOT_DEFANCE=0
+};
+
+public enum eSpecialStatusEnum
+{
+	SPEED_DOWN=1,
+	RECOVER_HP=2,
+	RECOVER_SP=3,
+	RECOVER_EQUAL=4
+};
+
+/// <summary>
+/// 與 SOLMEZA_GlobalProcess.g_VersionType 共用數值，在版本類型 0~6 之後。
+/// </summary>
+public enum Game_Lang_Area_Enum
+{
+	Kor=7,
+	Jap=8
+};
+
+/// <summary>
+/// SOLMEZA_GlobalProcess.g_Language 的數值。
+/// </summary>
+public enum SOLMEZA_LanguageList
+{
+	CN=1,
+	TW=2,
+	EN=3,
+	JP=4
+};
+
+/// <summary>
+/// SOLMEZA_GameProcess.GameMode 的數值。
+/// </summary>
+public enum SOLMEZA_GameMode
+{
+	StoryMode=1,
+	ExhibitionMatch=2
+};
+
+/// <summary>
+/// SOLMEZA_CharacterMenuProcess.g_SelectMode 的數值。
+/// </summary>
+public enum SOLMEZA_SelectMode
+{
+	SelectModel=0,
+	SelectModelExMatch=1
 };
 
 [Serializable]
