@@ -23,6 +23,22 @@ public static class Stage
         return dir;
     }
 
+    static StandIns.GameZoneLauncher launcher;
+
+    /// <summary>The Game Zone launcher stand-in on loopback, in its first state, with the game's endpoint setting pointing at it.</summary>
+    public static StandIns.GameZoneLauncher Launcher()
+    {
+        if (launcher == null) { launcher = new StandIns.GameZoneLauncher(0); launcher.Start(); }
+        launcher.DeviceTypes = new[] { null, "Joystick", "LenovoRC" };
+        launcher.DeviceStates = new[] { 0, 1, 1 };
+        launcher.SwitchGameResult = 0;
+        lock (launcher.Received) launcher.Received.Clear();
+        Environment.SetEnvironmentVariable("GAMEZONE_ENDPOINT", "127.0.0.1:" + launcher.Port);
+        return launcher;
+    }
+
+    public static bool Sent(StandIns.GameZoneLauncher zone, string line) { lock (zone.Received) return zone.Received.Contains(line); }
+
     public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
 
     /// <summary>Frames until the condition holds; a millisecond of wall time each, for replies from real servers.</summary>

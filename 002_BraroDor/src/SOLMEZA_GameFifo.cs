@@ -38,6 +38,7 @@ public class SOLMEZA_GameFifo
 	public static void InitGameFifo()
 	{
 		StopConnect();
+		ClearMsg();
 		string endpoint = Environment.GetEnvironmentVariable("GAMEZONE_ENDPOINT");
 		if (string.IsNullOrEmpty(endpoint))
 		{
@@ -76,6 +77,10 @@ public class SOLMEZA_GameFifo
 			{
 				lock (incoming)
 				{
+					if (tcp != client)
+					{
+						break;
+					}
 					incoming.Enqueue(line);
 				}
 			}
