@@ -27,6 +27,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, coroutine and timer, and sets the clock to zero.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                foreach (Component c in go.components) c.destroyed = true;
+                go.destroyed = true;
+            }
             objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             pendingLevel = null; QuitRequested = false; FrameCount = 0;
             Time.Reset(); Input.Reset(); Application.loadedLevelName = "";
