@@ -37,6 +37,17 @@ public static class Stage
         return launcher;
     }
 
+    static StandIns.PrivilegeServer privilege;
+
+    /// <summary>The privilege server stand-in on loopback, with the config's PRIVILEGESVR pointing at it.</summary>
+    public static StandIns.PrivilegeServer Privilege()
+    {
+        if (privilege == null) { privilege = new StandIns.PrivilegeServer(0); privilege.Start(); }
+        lock (privilege.Requests) privilege.Requests.Clear();
+        File.WriteAllText(ConfigPath, File.ReadAllText(ConfigPath).Replace("PORT=\"8090\"", "PORT=\"" + privilege.Port + "\""));
+        return privilege;
+    }
+
     public static bool Sent(StandIns.GameZoneLauncher zone, string line) { lock (zone.Received) return zone.Received.Contains(line); }
 
     public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }
