@@ -8,6 +8,16 @@ using Xunit;
 /// <summary>A fresh engine world for each test: temp data folders and the shipped config in place.</summary>
 public static class Stage
 {
+    /// <summary>The server-message host stand-in, reached as the game reaches it: through http_proxy.</summary>
+    public static readonly StandIns.MessageServer Messages = new StandIns.MessageServer(0);
+
+    static Stage()
+    {
+        Messages.Start();
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Messages.Port);
+        Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
+    }
+
     public const string ConfigPath = "c:\\Pribelor\\dygconfig.xml";
 
     public static string Reset()

@@ -81,6 +81,12 @@ public class SOLMEZA_GameFifo
 					{
 						break;
 					}
+					if (line.StartsWith("SwitchGameResult\t"))
+					{
+						// Read directly by DYMsgManager, which waits for it.
+						sSwitchGameResultMessage = line.Substring(17);
+						continue;
+					}
 					incoming.Enqueue(line);
 				}
 			}
@@ -249,11 +255,6 @@ public class SOLMEZA_GameFifo
 	private static void Receive(string line)
 	{
 		AddLog("Recv: " + line);
-		if (line.StartsWith("SwitchGameResult\t"))
-		{
-			sSwitchGameResultMessage = line.Substring(17);
-			return;
-		}
 		if (line.StartsWith("QRString\t"))
 		{
 			string[] parts = line.Split(new char[] { '\t' }, 3);

@@ -54,7 +54,7 @@ namespace StandIns
                     lock (Requests) Requests.Add(target);
                     Log(first[0] + " " + target);
                     var reply = Handle(first[0], target, Encoding.UTF8.GetString(body));
-                    byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + reply.status + (reply.status == 200 ? " OK" : " Not Found") +
+                    byte[] header = Encoding.ASCII.GetBytes("HTTP/1.1 " + reply.status + (reply.status == 200 ? " OK" : reply.status == 404 ? " Not Found" : " Unavailable") +
                         "\r\nContent-Type: " + reply.type + "\r\nContent-Length: " + reply.body.Length + "\r\nConnection: close\r\n\r\n");
                     s.Write(header, 0, header.Length);
                     s.Write(reply.body, 0, reply.body.Length);

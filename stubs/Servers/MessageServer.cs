@@ -28,10 +28,14 @@ namespace StandIns
             { "159/JPN", new Message { Version = 1, FileName = "msg159_jpn.png", Command = "SwitchGame\t160" } },
         };
 
+        /// <summary>While set, every request fails (503), as an unreachable host would.</summary>
+        public bool Failing;
+
         public MessageServer(int port) : base(port) { }
 
         protected override (int, string, byte[]) Handle(string method, string path, string body)
         {
+            if (Failing) return (503, "text/plain", new byte[0]);
             const string query = "/message/Manager.aspx?data=", pictures = "/message/data/";
             if (path.StartsWith(query))
             {
