@@ -46,7 +46,10 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) list.Add(go);
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) list.Add(c);
             }
-            return list.ToArray();
+            // The array's element type is the type asked for, so "as GameObject[]" works as in the engine.
+            Object[] found = (Object[])Array.CreateInstance(type, list.Count);
+            list.CopyTo(found);
+            return found;
         }
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
