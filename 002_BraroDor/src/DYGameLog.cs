@@ -22,14 +22,19 @@ public class DYGameLog
 		User = user;
 	}
 
-	public int GetPlayedTime()
+	private static int Total(List<int> times)
 	{
 		int total = 0;
-		foreach (int seconds in lstPlayedTime)
+		foreach (int seconds in times)
 		{
 			total += seconds;
 		}
 		return total;
+	}
+
+	public int GetPlayedTime()
+	{
+		return Total(lstPlayedTime);
 	}
 
 	public int GetPlayedCount()
@@ -39,12 +44,7 @@ public class DYGameLog
 
 	public int GetMultiPlayedTime()
 	{
-		int total = 0;
-		foreach (int seconds in lstMultiPlayedTime)
-		{
-			total += seconds;
-		}
-		return total;
+		return Total(lstMultiPlayedTime);
 	}
 
 	public int GetMultiPlayedCount()
