@@ -331,7 +331,7 @@ namespace UnityEngine
                     // Only what the engine serializes is copied: public fields of the game's
                     // scripts, and the engine components' own values.
                     bool engineOwn = t.Assembly == typeof(Engine).Assembly;
-                    if (f.IsNotSerialized || (engineOwn ? t == typeof(MonoBehaviour) : !f.IsPublic)) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (engineOwn ? t == typeof(MonoBehaviour) : !f.IsPublic)) continue;
                     object v = f.GetValue(src);
                     if (v != null && map.TryGetValue(v, out object mapped)) v = mapped;
                     f.SetValue(dst, v);
