@@ -134,29 +134,13 @@ public class SOLMEZA_GameFifo
 	public static string GetMsg(bool useKeyBoard)
 	{
 		Advance();
-		if (useKeyBoard)
-		{
-			string key = GetKeyMsg();
-			if (key != string.Empty)
-			{
-				return key;
-			}
-		}
-		return curMsg;
+		return KeyOr(useKeyBoard, curMsg);
 	}
 
 	public static string GetMsg1P(bool useKeyBoard)
 	{
 		Advance();
-		if (useKeyBoard)
-		{
-			string key = GetKeyMsg();
-			if (key != string.Empty)
-			{
-				return key;
-			}
-		}
-		return curPlayerMsg[1];
+		return KeyOr(useKeyBoard, curPlayerMsg[1]);
 	}
 
 	public static string GetMsg2P(bool useKeyBoard)
@@ -213,6 +197,12 @@ public class SOLMEZA_GameFifo
 	public static void GetQRString(int player)
 	{
 		SendMsg("GetQRString\t" + player);
+	}
+
+	private static string KeyOr(bool useKeyBoard, string msg)
+	{
+		string key = useKeyBoard ? GetKeyMsg() : string.Empty;
+		return key != string.Empty ? key : msg;
 	}
 
 	private static string GetKeyMsg()
