@@ -2,7 +2,7 @@
 // CalbeviaConfigure reads it, creates the first scene's splash component on a new object
 // (SOLMEZA_LogoMenuProcess, or LogoProcess with --splash logo), runs the frame loop on the engine
 // stand-in at 60 frames a second, turns words typed on the console (left, right, up, down, enter,
-// esc, x, or a key name) into key presses, and ends when the game quits or after --seconds.
+// esc, x, or a key name) into key presses, one a frame, and ends when the game quits or after --seconds.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -37,7 +37,7 @@ public static class Program
         const float frame = 1f / 60f;
         while (!Engine.QuitRequested && Time.realtimeSinceStartup < seconds)
         {
-            while (keys.TryDequeue(out KeyCode key)) Input.PressKey(key);
+            if (keys.TryDequeue(out KeyCode key)) Input.PressKey(key);
             Engine.Frame(frame);
             int ahead = (int)(Engine.FrameCount * frame * 1000 - clock.ElapsedMilliseconds);
             if (ahead > 0) Thread.Sleep(ahead);

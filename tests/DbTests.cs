@@ -31,6 +31,20 @@ public class DbTests
     }
 
     [Fact]
+    public void UnreachableDatabaseReportsMinusOneWithNoResults()
+    {
+        System.Environment.SetEnvironmentVariable("SQLCLIENT_MARIADB", "127.0.0.1:" + PlatformTests.FreePort());
+        try
+        {
+            SOLMEZA_GameLogicServer server = ConnectedServer();
+            server.DBSPTestExecute();
+            Assert.True(Stage.Until(() => Stage.Logged("SPExecuteResultTest")));
+            Assert.True(Stage.Logged("SPExecuteResultTest : -1 - "));
+        }
+        finally { System.Environment.SetEnvironmentVariable("SQLCLIENT_MARIADB", null); }
+    }
+
+    [Fact]
     public void FailingProcedureGivesMinusOneAndTheOutputsAreCopies()
     {
         var storage = new CalbeviaDataStorage(ConnStr);

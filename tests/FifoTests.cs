@@ -46,6 +46,9 @@ public class FifoTests
         zone.Send("1P_DevStat:1");
         NextMsg();
         Assert.Equal(enumDeviceStatus.Connected, SOLMEZA_GameFifo.Devices[1].Status);
+        zone.Send("1P_DevStat:0");
+        NextMsg();
+        Assert.Equal(enumDeviceStatus.Disconnected, SOLMEZA_GameFifo.Devices[1].Status);
     }
 
     [Fact]

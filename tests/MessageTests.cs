@@ -56,13 +56,15 @@ public class MessageTests
         {
             Show();
             Assert.True(Stage.Logged("Message Check : No Message!"));
-            Assert.False(DYMsgDownload.IsFinish);
+            Stage.Frames(90);
+            Assert.False(DYMsgDownload.IsFinish || DYMsgManager.IsEnable);
 
             Entry().Status = 1;
             Stage.Messages.Failing = true;
             Show();
             Assert.True(Stage.Logged("WWW Error!"));
-            Assert.False(DYMsgDownload.IsFinish);
+            Stage.Frames(90);
+            Assert.False(DYMsgDownload.IsFinish || DYMsgManager.IsEnable);
         }
         finally { Entry().Status = 1; Stage.Messages.Failing = false; }
     }

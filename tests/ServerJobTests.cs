@@ -18,16 +18,16 @@ public class ServerJobTests
     static SOLMEZA_GameLogicClient LoggedIn(out StandIns.PrivilegeServer privilege)
     {
         SOLMEZA_GameLogicClient client = Joined(out privilege);
-        client.UserLogin("player.001", "1234", 1);
+        Assert.True(client.Connect("player.001"));
         Assert.True(Stage.Until(() => Stage.Logged("RPCUserDataQueryResult:")));
         return client;
     }
 
     [Fact]
-    public void ConnectLooksUpTheServerAndAFailedLoginDisconnects()
+    public void AWrongTokenFailsTheLoginAndDisconnects()
     {
-        SOLMEZA_GameLogicClient client = Joined(out _);
-        Assert.True(client.Connect("player.001"));
+        SOLMEZA_GameLogicClient client = LoggedIn(out _);
+        client.UserLogin("player.001", "4321", 1);
         Assert.True(Stage.Until(() => Stage.Logged("UserLoginResult: -1")));
         Stage.Frames(2);
         Assert.True(Stage.Logged("OnDisconnect at server"));
@@ -35,9 +35,10 @@ public class ServerJobTests
     }
 
     [Fact]
-    public void LoginQueriesUserDataAndTheVersionStaysTrial()
+    public void ConnectLogsInAndTheUserDataKeepsTheTrial()
     {
         LoggedIn(out StandIns.PrivilegeServer privilege);
+        Assert.True(Stage.Logged("UserLoginResult: 0"));
         Assert.True(Stage.Logged("OnLogin at server: player.001"));
         Assert.True(Stage.Logged("RPCUserDataQueryResult:player.001, game privilege:, remain cash:57"));
         Assert.Equal(57, SOLMEZA_NetProcess.g_AccountRemainCash);
@@ -62,17 +63,23 @@ public class ServerJobTests
     [Fact]
     public void LatencyAndPrivilegeQueryAnswerAndTheVersionStaysTrial()
     {
-        SOLMEZA_GameLogicClient client = Joined(out StandIns.PrivilegeServer privilege);
+        SOLMEZA_GameLogicClient client = Joined(out _);
         client.TestLatency();
         client.PrivilegeQuery("FULL");
         Assert.True(Stage.Until(() => Stage.Logged("TestLatencyResult: ") && Stage.Logged("PrivilegeQueryResult: VIP:0, FULL:0")));
         Assert.Equal(3, SOLMEZA_GlobalProcess.g_VersionType);
+    }
 
-        client = LoggedIn(out privilege);
+    [Fact]
+    public void PrivilegeRpcRepliesWithTheSessionUsersData()
+    {
+        SOLMEZA_GameLogicClient client = LoggedIn(out StandIns.PrivilegeServer privilege);
         lock (privilege.Requests) privilege.Requests.Clear();
+        lock (Debug.Lines) Debug.Lines.Clear();
         client.RPCPrivilegeQuery();
-        Assert.True(Stage.Until(() => Stage.Logged("args numbers is not correct!")));
+        Assert.True(Stage.Until(() => Stage.Logged("RPCUserDataQueryResult:player.001, game privilege:, remain cash:57")));
         Assert.Contains("/dygprivilegeservice/dygpquery.jsp", privilege.Requests);
+        Assert.Equal(3, SOLMEZA_GlobalProcess.g_VersionType);
     }
 
     [Fact]

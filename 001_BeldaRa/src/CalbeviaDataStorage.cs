@@ -161,8 +161,8 @@ namespace BeldaRa
         }
         public Object[] GetParams()
         {
-            // Throws if no procedure has run yet, since _lastParams is then null.
-            if (_lastParams.Count == 0)
+            // Null when no procedure has run yet or the last one has no parameters.
+            if (_lastParams == null || _lastParams.Count == 0)
                 return null;
 
             List<object> outputParams = new List<object>();

@@ -207,13 +207,15 @@ public class DYMsgManager : MonoBehaviour
             Me = new GameObject("DYMsgManager").AddComponent<DYMsgManager>();
         }
         Me.StartCoroutine(WaitEnable());
-        Me.StartCoroutine(DYMsgDownload.DownloadThread());
     }
 
     public static IEnumerator WaitEnable()
     {
+        Coroutine download = Me.StartCoroutine(DYMsgDownload.DownloadThread());
         yield return new WaitForSeconds(1.0f);
-        IsEnable = true;
+        // The dialog takes the menu's input only when the download gave a message to show.
+        yield return download;
+        IsEnable = DYMsgDownload.IsFinish;
     }
 
     public static IEnumerator WaitDisable()

@@ -263,7 +263,7 @@ public class SOLMEZA_GameFifo
 			Devices[p].FifoMessage = payload;
 			if (payload.StartsWith("DevStat:"))
 			{
-				Devices[p].Status = enumDeviceStatus.Connected;
+				Devices[p].Status = payload.StartsWith("DevStat:0") ? enumDeviceStatus.Disconnected : enumDeviceStatus.Connected;
 			}
 			playerQueues[p].Enqueue(line);
 		}

@@ -17,7 +17,7 @@ public class SOLMEZA_GameLogicClient : MonoBehaviour
 		Log(bConnected? "Connect OK" : "Connect Fail");
 		if (bConnected)
 		{
-			UserLogin("player.001", "ACCESS_TOKEN_PLACEHOLDER", 1);
+			UserLogin("player.001", "1234", 1);
 		}
         else
         {

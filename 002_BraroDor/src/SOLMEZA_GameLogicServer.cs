@@ -157,8 +157,11 @@ public class SOLMEZA_GameLogicServer : MonoBehaviour
         CalbeviaNetSession session = objParam.Session;
         CalbeviaVariant[] paramArray = objParam.Arguments;
 
-        object[] objParams = new object[1];
-        string userId = "123";
+        SOLMEZA_UserData userData = dicUserData[session];
+        object[] objParams = new object[2];
+        objParams[0] = userData.id;
+        objParams[1] = userData.accessToken;
+        string userId = userData.id;
 
         CalbeviaPrivilegeAgent agent = new CalbeviaPrivilegeAgent();
         agent.QueryPrivilegeDataSet(userId, "MYTEST", new CalbeviaPrivilegeQeuryCallback(PrivilegeQueryResult), objParams);

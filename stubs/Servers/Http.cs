@@ -44,6 +44,7 @@ namespace StandIns
                     NetworkStream s = c.GetStream();
                     string head = ReadHead(s);
                     string[] first = head.Split('\n')[0].Trim().Split(' ');
+                    if (first.Length < 2) return;
                     int length = 0;
                     foreach (string h in head.Split('\n'))
                         if (h.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(h.Substring(15).Trim());
