@@ -22,6 +22,12 @@ public class NetPlayTests
         return c;
     }
 
+    /// <summary>Runs an action as that peer's own machine would run it.</summary>
+    static void AsPeer(NetworkPlayer peer, System.Action action)
+    {
+        typeof(Network).GetMethod("AsPeer", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { peer, action });
+    }
+
     static void Online()
     {
         Stage.Reset();
@@ -125,5 +131,42 @@ public class NetPlayTests
         Stage.Frames(2);
         Assert.True(copy.IsLoadOver());
         Assert.Equal("Tom", copy.name);
+    }
+
+    [Fact]
+    public void EachPeersPlayerKeepsItsOwnNameAndTheMatchFindsBoth()
+    {
+        Online();
+        SOLMEZA_GlobalProcess.InitGlobal();
+        Network.InitializeServer(1, 25001, false);
+        MasterServer.RegisterHost("VELNEVO_SOLMEZA_GAME_VER2.0", "Room1", "1,2,3,90,Private");
+        MasterServer.RequestHostList("VELNEVO_SOLMEZA_GAME_VER2.0");
+        Network.Connect(MasterServer.PollHostList()[0], "");
+        Stage.Frames(1);
+        NetworkPlayer host = new NetworkPlayer(0), guest = new NetworkPlayer(1);
+        string hostName = SOLMEZA_NetProcess.GetUserName(), guestName = null;
+        AsPeer(guest, () => guestName = SOLMEZA_NetProcess.GetUserName());
+        SOLMEZA_NetProcess.g_PlayerList.Clear();
+        SOLMEZA_NetProcess.g_PlayerList[host] = hostName + ",1,0,True,1,0,0,0,0,0,0";
+        SOLMEZA_NetProcess.g_PlayerList[guest] = guestName + ",2,0,True,2,0,0,0,0,0,0";
+        SOLMEZA_NetProcess.ParsePlayerList();
+        SOLMEZA_GameProcess.GameMode = 4;
+        new GameObject("1PBornPoint");
+        new GameObject("2PBornPoint");
+        SOLMEZA_NetGameProcess game = SceneObject<SOLMEZA_NetGameProcess>("game");
+        Stage.Frames(1);
+
+        // The guest's own game loads its level: its player is made, and its load is over.
+        AsPeer(guest, () => game.gameObject.SendMessage("OnNetworkLoadedLevel"));
+        System.Array.Find((SOLMEZA_NetSyncAction[])Object.FindObjectsOfType(typeof(SOLMEZA_NetSyncAction)), p => p.name == guestName).setLoadOver(guest);
+        SOLMEZA_LoadingProcess.g_LoadState = SOLMEZA_LoadState.LoadWait;
+        SOLMEZA_NetGameProcess.NetLoadOver();
+        Stage.Frames(4);
+
+        Assert.NotEqual(hostName, guestName);
+        Assert.NotNull(GameObject.Find(hostName + "_1P_Net"));
+        Assert.NotNull(GameObject.Find(guestName + "_2P_Net"));
+        Assert.NotNull(GameObject.Find(hostName));
+        Assert.NotNull(GameObject.Find(guestName));
     }
 }

@@ -28,7 +28,8 @@ namespace UnityEngine
         public NetworkPlayer(int index) { this.index = index; }
         public string ipAddress { get { return "127.0.0.1"; } }
         public int port { get { return 25000 + index; } }
-        public string guid { get { return "peer" + index.ToString("D8"); } }
+        /// <summary>Its first six characters differ from peer to peer.</summary>
+        public string guid { get { return index.ToString("D6") + "000000"; } }
         public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.index == b.index; }
         public static bool operator !=(NetworkPlayer a, NetworkPlayer b) { return a.index != b.index; }
         public override bool Equals(object o) { return o is NetworkPlayer p && p.index == index; }
@@ -70,7 +71,8 @@ namespace UnityEngine
     public sealed class NetworkView : Behaviour
     {
         static int nextViewID = 1;
-        internal int viewID = nextViewID++;
+        /// <summary>Each view gets its own id, never copied by Instantiate; Network.Instantiate shares it with the object's copies on the other peers.</summary>
+        [NonSerialized] internal int viewID = nextViewID++;
         /// <summary>The peer that instantiated the object, and the peer whose copy this is.</summary>
         internal NetworkPlayer owner, viewer;
         internal bool placed;
