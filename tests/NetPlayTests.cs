@@ -35,6 +35,18 @@ public class NetPlayTests
         Game_CommonDefine.g_DedicatedServer = false;
     }
 
+    /// <summary>A host, and a guest that joined its room beside it in this process.</summary>
+    static void HostWithGuest()
+    {
+        Online();
+        SOLMEZA_GlobalProcess.InitGlobal();
+        Network.InitializeServer(1, 25001, false);
+        MasterServer.RegisterHost("VELNEVO_SOLMEZA_GAME_VER2.0", "Room1", "1,2,3,90,Private");
+        MasterServer.RequestHostList("VELNEVO_SOLMEZA_GAME_VER2.0");
+        Network.Connect(MasterServer.PollHostList()[0], "");
+        Stage.Frames(1);
+    }
+
     [Fact]
     public void CreatedRoomIsListedAndParsedAndAWrongPasswordIsRefused()
     {
@@ -105,13 +117,7 @@ public class NetPlayTests
     [Fact]
     public void HostActionAndNetPlayerStateReachThePeers()
     {
-        Online();
-        SOLMEZA_GlobalProcess.InitGlobal();
-        Network.InitializeServer(1, 25001, false);
-        MasterServer.RegisterHost("VELNEVO_SOLMEZA_GAME_VER2.0", "Room1", "1,2,3,90,Private");
-        MasterServer.RequestHostList("VELNEVO_SOLMEZA_GAME_VER2.0");
-        Network.Connect(MasterServer.PollHostList()[0], "");
-        Stage.Frames(1);
+        HostWithGuest();
         SOLMEZA_NetProcess.g_PlayerList.Clear();
         SOLMEZA_NetProcess.g_PlayerList[new NetworkPlayer(0)] = "Tom,1,x,y,2,1,2,3,4,5,6";
         SOLMEZA_NetProcess.ParsePlayerList();
@@ -136,13 +142,7 @@ public class NetPlayTests
     [Fact]
     public void EachPeersPlayerKeepsItsOwnNameAndTheMatchFindsBoth()
     {
-        Online();
-        SOLMEZA_GlobalProcess.InitGlobal();
-        Network.InitializeServer(1, 25001, false);
-        MasterServer.RegisterHost("VELNEVO_SOLMEZA_GAME_VER2.0", "Room1", "1,2,3,90,Private");
-        MasterServer.RequestHostList("VELNEVO_SOLMEZA_GAME_VER2.0");
-        Network.Connect(MasterServer.PollHostList()[0], "");
-        Stage.Frames(1);
+        HostWithGuest();
         NetworkPlayer host = new NetworkPlayer(0), guest = new NetworkPlayer(1);
         string hostName = SOLMEZA_NetProcess.GetUserName(), guestName = null;
         AsPeer(guest, () => guestName = SOLMEZA_NetProcess.GetUserName());
