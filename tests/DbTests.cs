@@ -5,9 +5,16 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Needs the MariaDB of db/start-mariadb.sh, with db/schema.sql applied.</summary>
-public class DbTests
+public class DbTests : System.IDisposable
 {
     const string ConnStr = "Data Source=10.15.20.77,1433;Initial Catalog=CalbeviaPrivilegeDB;User Id=sa;Password=<DB_PASSWORD>;";
+
+    /// <summary>The scheduler's worker runs until its object is destroyed; it must not go on spinning through the other tests.</summary>
+    public void Dispose()
+    {
+        GameObject db = GameObject.Find("CalbeviaDatabaseObject");
+        if (db != null) { Object.Destroy(db); Engine.Frame(); }
+    }
 
     static SOLMEZA_GameLogicServer ConnectedServer()
     {
