@@ -154,18 +154,8 @@ public class SOLMEZA_GameLogicServer : MonoBehaviour
 
     private void RPCPrivilegeQueryHandler(CalbeviaNetSArgument objParam)
     {
-        CalbeviaNetSession session = objParam.Session;
-        CalbeviaVariant[] paramArray = objParam.Arguments;
-
-        SOLMEZA_UserData userData = dicUserData[session];
-        object[] objParams = new object[2];
-        objParams[0] = userData.id;
-        objParams[1] = userData.accessToken;
-        string userId = userData.id;
-
-        CalbeviaPrivilegeAgent agent = new CalbeviaPrivilegeAgent();
-        agent.QueryPrivilegeDataSet(userId, "MYTEST", new CalbeviaPrivilegeQeuryCallback(PrivilegeQueryResult), objParams);
-
+        // The session user's privileges, through the same query and reply as the user data.
+        RPCUserDataQueryHandler(objParam);
     }
 
     public void AccountCashQuery(string userid, string accesstoken)
