@@ -2,7 +2,8 @@
 // CalbeviaConfigure reads it, creates the first scene's splash component on a new object
 // (SOLMEZA_LogoMenuProcess, or LogoProcess with --splash logo), runs the frame loop on the engine
 // stand-in at 60 frames a second, turns words typed on the console (left, right, up, down, enter,
-// esc, x, or a key name) into key presses, one a frame, and ends when the game quits or after --seconds.
+// esc, x, or a key name) into key presses, one a frame, and ends when the game quits or after
+// --seconds.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
