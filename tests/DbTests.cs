@@ -44,8 +44,10 @@ public class DbTests : System.IDisposable
         try
         {
             SOLMEZA_GameLogicServer server = ConnectedServer();
+            server.DBSPTestQuery();
             server.DBSPTestExecute();
             Assert.True(Stage.Until(() => Stage.Logged("SPExecuteResultTest")));
+            Assert.True(Stage.Logged("SPQueryResultTest : -1 - "));
             Assert.True(Stage.Logged("SPExecuteResultTest : -1 - "));
         }
         finally { System.Environment.SetEnvironmentVariable("SQLCLIENT_MARIADB", null); }

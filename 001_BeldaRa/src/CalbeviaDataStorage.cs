@@ -109,7 +109,8 @@ namespace BeldaRa
         // MS one doesn't return output parameter values
         public int ExecSProc(string procName, params Object[] vals)
         {
-            // Stays -1 when the call throws, because the catch below swallows every exception.
+            // Stays -1 when the call throws, because the catch below swallows every exception; the
+            // parameters are then dropped, so GetParams gives no values of an earlier call.
             int retValue = -1;
             try
             {
@@ -127,7 +128,7 @@ namespace BeldaRa
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { _lastParams = null; }
             finally 
             {
                 Close();
@@ -142,11 +143,12 @@ namespace BeldaRa
             try 
             {
                 Open();
-                // Unlike ExecSProc, exceptions are not caught here and reach the caller after the
-                // connection is closed.
+                // As in ExecSProc, a failed call is caught: it gives a null DataSet and no
+                // parameters.
                 SqlDataAdapter da = new SqlDataAdapter(FillParams(procName, vals));
                 da.Fill(ds);
             }
+            catch (Exception) { ds = null; _lastParams = null; }
             finally
             {
                 Close();
