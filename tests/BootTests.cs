@@ -1,6 +1,13 @@
 using UnityEngine;
 using Xunit;
 
+/// <summary>A second GUI event in each frame, as the engine sends Layout and then Repaint.</summary>
+public class SecondGuiEvent : MonoBehaviour
+{
+    public GameObject target;
+    void OnGUI() { if (target != null) target.SendMessage("OnGUI"); }
+}
+
 public class BootTests
 {
     static StandIns.GameZoneLauncher BootToMainMenu(string splash)
@@ -8,7 +15,9 @@ public class BootTests
         Stage.Reset();
         StandIns.GameZoneLauncher zone = Stage.Launcher();
         SOLMEZA_GlobalProcess.g_VersionType = 4;
-        new GameObject("Logo").AddComponent(System.Type.GetType(splash + ", Game"));
+        var logo = new GameObject("Logo");
+        logo.AddComponent(System.Type.GetType(splash + ", Game"));
+        new GameObject("GUI").AddComponent<SecondGuiEvent>().target = logo;
         Assert.True(Stage.Until(() => Application.loadedLevelName == "SOLMEZA_MainMenu", 3000));
         return zone;
     }
@@ -35,7 +44,7 @@ public class BootTests
         Assert.True(Stage.Sent(zone, "License") && Stage.Sent(zone, "UserInfo2") && Stage.Sent(zone, "GetDevList"));
         Assert.Equal(3, SOLMEZA_GlobalProcess.g_VersionType);
         Assert.NotNull(GameObject.Find("SOLMEZA_GlobalProcess").GetComponent<MAchivementUIManager>());
-        Assert.NotNull(GameObject.Find("SOLMEZA_GlobalProcess").GetComponent<SOLMEZA_OffLine>());
+        Assert.Single(GameObject.Find("SOLMEZA_GlobalProcess").GetComponentsInChildren<SOLMEZA_OffLine>());
         Assert.True(GameObject.Find("Logo") == null);
     }
 

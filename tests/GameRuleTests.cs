@@ -24,6 +24,32 @@ public class GameRuleTests
     }
 
     [Fact]
+    public void ClampedMenuClipsEndAfterTheirLength()
+    {
+        Stage.Reset();
+        SOLMEZA_GlobalProcess.InitGlobal();
+        System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        var intro = new GameObject("Intro");
+        intro.AddComponent<Animation>()["Ak_GameplayIntro"].length = 0.5f;
+        var introProcess = intro.AddComponent<SOLMEZA_IntroProcess>();
+        SOLMEZA_IntroProcess.g_IntroObject = intro;
+        typeof(SOLMEZA_IntroProcess).GetMethod("playMenuAnim", any).Invoke(introProcess, new object[] { intro.transform, "Ak_GameplayIntro", 1f, false, WrapMode.ClampForever });
+        Assert.True(Stage.Until(() => introProcess.isIntroAnimEnd(), 60));
+        Assert.False(intro.active);
+
+        var menu = new GameObject("Menu");
+        menu.active = false;
+        menu.AddComponent<Animation>()["Ak_MainMenu"].length = 0.5f;
+        var menuProcess = menu.AddComponent<SOLMEZA_MainMenuProcess>();
+        typeof(SOLMEZA_MainMenuProcess).GetMethod("playMenuAnim", any).Invoke(menuProcess, new object[] { menu.transform, "Ak_MainMenu", 1f, false, WrapMode.ClampForever });
+        Assert.True(Stage.Until(() =>
+        {
+            typeof(SOLMEZA_MainMenuProcess).GetMethod("updateUIAnim", any).Invoke(menuProcess, null);
+            return (string)typeof(SOLMEZA_MainMenuProcess).GetField("curAnimName", any).GetValue(menuProcess) == string.Empty;
+        }, 60));
+    }
+
+    [Fact]
     public void PlayLogTotalsAndWritesItsRecord()
     {
         Stage.Reset();

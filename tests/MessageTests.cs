@@ -87,4 +87,24 @@ public class MessageTests
         Assert.True(Stage.Sent(zone, "SwitchGame\t160"));
         Assert.True(Stage.Sent(zone, "CloseGame"));
     }
+
+    [Fact]
+    public void AFailedOrMissingSwitchAnswerKeepsTheGameAndEnterStillCloses()
+    {
+        Stage.Reset();
+        StandIns.GameZoneLauncher zone = Stage.Launcher();
+        SOLMEZA_GlobalProcess.InitGlobal();
+        SOLMEZA_GameProcess.GameMode = SOLMEZA_GameProcess.VERSUS_PLAY;
+        foreach (string answer in new[] { "busy", "5", null })
+        {
+            zone.SwitchGameResult = answer;
+            Show();
+            Assert.True(Stage.Until(() => DYMsgManager.IsEnable, 120));
+            DYMsgManager.Me.DYMsgUpdate("Key:X");
+            Stage.Frames(150);
+            Assert.False(Engine.QuitRequested, answer);
+            DYMsgManager.Me.DYMsgUpdate("Key:Enter");
+            Assert.True(Stage.Until(() => !DYMsgManager.IsEnable, 120), answer);
+        }
+    }
 }

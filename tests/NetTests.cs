@@ -63,7 +63,7 @@ public class NetTests
         Stage.Frames(1);
         Assert.Null(RpcProbe.Received);
 
-        client.UserLogin("u", "1234", 1);
+        client.UserLogin("u", Stage.AccessToken, 1);
         client.RPCall("RpcProbe", "RpcProbe", "Forward", EveryType());
         Stage.Frames(1);
         AssertEveryType(RpcProbe.Received);
@@ -83,16 +83,30 @@ public class NetTests
         client.svrAgent.SetLoginCallback((s, user, token) => logins += user);
         client.Connect("127.0.0.1", 0);
 
-        client.UserLogin("bad", "nope", 1);
+        client.UserLogin("bad", "1234", 1);
         Stage.Frames(2);
         Assert.Equal(new[] { -1 }, results);
         Assert.Equal(1, disconnects);
         Assert.False(client.IsConnected());
 
-        client.UserLogin("good", "1234", 1);
+        client.UserLogin("good", Stage.AccessToken, 1);
         Stage.Frames(1);
         Assert.Equal(new[] { -1, 0 }, results);
         Assert.Equal("good", logins);
+    }
+
+    [Fact]
+    public void ADisconnectWithNoDisconnectCallbackIsNoError()
+    {
+        CalbeviaGameClient client = ClientWithProbe();
+        bool connected = false;
+        client.SetConnectCallback((c, ok) => connected = ok);
+        client.Connect("127.0.0.1", 0);
+        Stage.Frames(1);
+        client.Disconnect();
+        Stage.Frames(1);
+        Assert.True(connected);
+        Assert.False(Stage.Logged("NullReferenceException"));
     }
 
     [Fact]

@@ -47,6 +47,20 @@ public class ServerJobTests
     }
 
     [Fact]
+    public void ASecondSessionOfTheSameUserTakesItsDataOver()
+    {
+        Joined(out _);
+        var server = GameObject.Find("SOLMEZA_GameLogicServer").GetComponent<SOLMEZA_GameLogicServer>();
+        BraroDor.CalbeviaNetSession first = new BraroDor.CalbeviaNetSession(), second = new BraroDor.CalbeviaNetSession();
+        server.OnLogin(first, "player.001", Stage.AccessToken);
+        server.OnLogin(second, "player.001", Stage.AccessToken);
+        server.OnDisconnect(first);
+        var users = (System.Collections.IDictionary)typeof(SOLMEZA_GameLogicServer)
+            .GetField("dicUserIDMapData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(server);
+        Assert.Same(second, ((SOLMEZA_UserData)users["player.001"]).session);
+    }
+
+    [Fact]
     public void RpcTestIsDroppedBeforeLoginAndAnsweredAfter()
     {
         SOLMEZA_GameLogicClient client = Joined(out _);

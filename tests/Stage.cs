@@ -11,8 +11,12 @@ public static class Stage
     /// <summary>The server-message host stand-in, reached as the game reaches it: through http_proxy.</summary>
     public static readonly StandIns.MessageServer Messages = new StandIns.MessageServer(0);
 
+    /// <summary>The game server's access token, given to the game by its GAME_ACCESS_TOKEN setting.</summary>
+    public const string AccessToken = "player-token-7";
+
     static Stage()
     {
+        Environment.SetEnvironmentVariable("GAME_ACCESS_TOKEN", AccessToken);
         Messages.Start();
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Messages.Port);
         Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1,localhost");
@@ -41,7 +45,7 @@ public static class Stage
         if (launcher == null) { launcher = new StandIns.GameZoneLauncher(0); launcher.Start(); }
         launcher.DeviceTypes = new[] { null, "Joystick", "LenovoRC" };
         launcher.DeviceStates = new[] { 0, 1, 1 };
-        launcher.SwitchGameResult = 0;
+        launcher.SwitchGameResult = "0";
         lock (launcher.Received) launcher.Received.Clear();
         Environment.SetEnvironmentVariable("GAMEZONE_ENDPOINT", "127.0.0.1:" + launcher.Port);
         return launcher;

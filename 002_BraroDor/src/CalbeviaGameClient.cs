@@ -160,8 +160,11 @@ public class CalbeviaGameClient : CalbeviaTcpClient
 	public bool UserLogin(string userID, string accessToken, byte userType)
 	{
 		int result = -1;
+		// The token that the game server takes comes from the GAME_ACCESS_TOKEN setting; unset, no
+		// login succeeds.
+		string serverToken = System.Environment.GetEnvironmentVariable("GAME_ACCESS_TOKEN");
 		
-		if (accessToken == "1234")
+		if (!string.IsNullOrEmpty(serverToken) && accessToken == serverToken)
 		{
 			result = 0;
 		}

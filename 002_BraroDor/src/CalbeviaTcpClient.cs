@@ -272,11 +272,11 @@ public abstract class CalbeviaTcpClient
 		// 连客户端时，本地模拟上线
 		OnAgentConnect(_session);
 
-		// alive and the connect task are set only when a connect callback exists, since Update
-		// calls connectCallback without a null check.
+		// The connect task is queued only when a connect callback exists, since Update calls
+		// connectCallback without a null check.
+		alive = true;
 		if (connectCallback != null)
 	    {
-			alive = true;
 		    AddTask(new CalbeviaNetConnectTask(this, true));
 		}
 
@@ -335,9 +335,9 @@ public abstract class CalbeviaTcpClient
 				case CalbeviaNetTaskType.CONNECT:
 					{
 					CalbeviaNetConnectTask connetTask = (CalbeviaNetConnectTask)task;
-					// connectCallback, disconnectCallback and logCallback are called without null
-					// checks; a queued task whose callback is unset throws here and leaves the
-					// rest of the queue for the next frame.
+					// connectCallback and logCallback are called without null checks; a queued
+					// task whose callback is unset throws here and leaves the rest of the queue for
+					// the next frame.
 					connectCallback(connetTask.session, connetTask.bConnected);
 
                     pingLastTime = System.Environment.TickCount;
@@ -345,7 +345,10 @@ public abstract class CalbeviaTcpClient
 					}
 				case CalbeviaNetTaskType.DISCONNECT:
 				    {
-					disconnectCallback(task.session);
+					if (disconnectCallback != null)
+					{
+						disconnectCallback(task.session);
+					}
 
                     pingLastTime = 0;
 				    break;

@@ -202,12 +202,12 @@ public class DYMsgDownload
             {
                 byte[] bytes = System.IO.File.ReadAllBytes(ImgageFile);
                 MsgTexture = new Texture2D(1, 1);
-                MsgTexture.LoadImage(bytes);
-                if (MsgTexture != null)
+                // A cache that does not load is downloaded again below.
+                if (MsgTexture.LoadImage(bytes))
                 {
                     IsFinish = true;
+                    yield break;
                 }
-                yield break;
             }
         }
         string url = ServerPicUrl + NewFileName;
@@ -216,6 +216,8 @@ public class DYMsgDownload
         if (www.error != null)
         {
             Debug.LogError("WWW Error! " + www.error);
+            // Not finished, so a later call checks again.
+            mNewVersion = -1;
             yield break;
         }
         if (!Directory.Exists(PicSavePath))

@@ -96,6 +96,7 @@ public class DYMsgManager : MonoBehaviour
                 if (mWaitSwitchResultTime > 2.0f)
                 {
                     IsSwitchGame = false;
+                    WaitSwitchGame = false;
                     mWaitSwitchResultTime = 0.0f;
                 }
                 return;
@@ -106,7 +107,8 @@ public class DYMsgManager : MonoBehaviour
             }
 
             int iSwitchGameResult = 255;
-            int.TryParse(SOLMEZA_GameFifo.sSwitchGameResultMessage, out iSwitchGameResult);
+            if (!int.TryParse(SOLMEZA_GameFifo.sSwitchGameResultMessage, out iSwitchGameResult))
+                iSwitchGameResult = 255;
 
             if (iSwitchGameResult == 0)
             {
@@ -137,6 +139,7 @@ public class DYMsgManager : MonoBehaviour
             else
             {
                 mShowText = iSwitchGameResult.ToString();
+                IsDisplayMessage = true;
             }
 
             IsSwitchGame = false;

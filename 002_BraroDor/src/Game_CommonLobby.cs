@@ -106,10 +106,15 @@ public class Game_CommonLobby : MonoBehaviour
         gameObject.name = Game_CommonDefine.g_LobbyObjName;
         SOLMEZA_TextureTable.Clear();
         // Texture names become lookup keys; two textures with the same name make Hashtable.Add
-        // throw. Only the SOLMEZA table is filled here.
+        // throw.
         foreach (Texture2D td in SOLMEZA_TextureList)
         {
             SOLMEZA_TextureTable.Add(td.name, td);
+        }
+        BAD_TextureTable.Clear();
+        foreach (Texture2D td in BAD_TextureList)
+        {
+            BAD_TextureTable.Add(td.name, td);
         }
 
         Game_CommonDefine.g_RoomInfo = string.Empty;
@@ -923,6 +928,11 @@ public class Game_CommonLobby : MonoBehaviour
         }
         NetworkConnectionError error=Network.InitializeServer(otherPlayerNum, mPort, mUseNAT);
         Debug.Log(error.ToString());
+        // A server that did not start is not registered; the Connecting message ends on its timer.
+        if (error != NetworkConnectionError.NoError)
+        {
+            return;
+        }
         // Comment order (scene, seats, rounds, score, public flag) must match the field indices
         // read in drawRoomList; the master server adds the "cur/max" prefix through HostData.
         string comment = mCreateSceneArray[mCreateSceneIndex].ToString()+","

@@ -55,8 +55,9 @@ public class LogoProcess : MonoBehaviour {
 		}
 
 		// The splash closes after 2 s of display; if no user info has come by then, module version
-		// 0 is set before the main menu opens.
-		if (CheckTime > 2f) {
+		// 0 is set before the main menu opens. IsShow keeps the later GUI events of that frame,
+		// before Destroy takes effect, from closing it again.
+		if (CheckTime > 2f && IsShow) {
 			IsShow = false;
 			Destroy(this.gameObject);
 			if(SOLMEZA_GlobalProcess.g_IsWaitInfo)

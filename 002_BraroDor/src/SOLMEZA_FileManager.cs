@@ -43,8 +43,8 @@ public class SOLMEZA_FileManager : MonoBehaviour {
 	
 				string key	= line.Substring(0,pos);
 				string val	= line.Substring(pos+1);
-				// Hashtable.Add throws on a duplicate key, so each key may appear only once.
-				configMap.Add(key.Trim(), val.Trim());
+				// A key given twice keeps its last value.
+				configMap[key.Trim()] = val.Trim();
 	
 			}
 		}
@@ -118,7 +118,7 @@ public class SOLMEZA_FileManager : MonoBehaviour {
 		
 		string file_path = "/Data/SOLMEZA_Log.txt";
 		
-		string str = System.DateTime.Now.ToString ("yyyy/MM/dd hh:mm:ss");
+		string str = System.DateTime.Now.ToString ("yyyy/MM/dd HH:mm:ss");
 		
 		if(eType == SOLMEZA_LogType.NORMAL)
 		{

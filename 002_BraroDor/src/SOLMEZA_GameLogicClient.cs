@@ -17,7 +17,7 @@ public class SOLMEZA_GameLogicClient : MonoBehaviour
 		Log(bConnected? "Connect OK" : "Connect Fail");
 		if (bConnected)
 		{
-			UserLogin("player.001", "1234", 1);
+			UserLogin("player.001", System.Environment.GetEnvironmentVariable("GAME_ACCESS_TOKEN"), 1);
 		}
         else
         {

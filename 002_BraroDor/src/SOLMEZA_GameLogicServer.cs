@@ -32,7 +32,8 @@ public class SOLMEZA_GameLogicServer : MonoBehaviour
         {
             SOLMEZA_UserData userData = dicUserData[session];
 
-            if (dicUserIDMapData.ContainsKey(userData.id) == true)
+            // A later session of the same user has taken the id over; its entry stays.
+            if (dicUserIDMapData.ContainsKey(userData.id) == true && dicUserIDMapData[userData.id] == userData)
             {
                 dicUserIDMapData.Remove(userData.id);
             }
@@ -53,7 +54,7 @@ public class SOLMEZA_GameLogicServer : MonoBehaviour
             userData.id = userid;
 
             dicUserData.Add(session, userData);
-            dicUserIDMapData.Add(userData.id, userData);
+            dicUserIDMapData[userData.id] = userData;
         }
     }
 

@@ -367,10 +367,12 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		SOLMEZA_CharacterData chara = (SOLMEZA_CharacterData)SOLMEZA_GlobalProcess.g_Characters[Game1P];
 		chara1 = base.gameObject.AddComponent<SOLMEZA_CharacterData>();
 		chara1.Name = chara.Name;
+		chara1.NPC = chara.NPC;
 		
 		SOLMEZA_CharacterData chara2P = (SOLMEZA_CharacterData)SOLMEZA_GlobalProcess.g_Characters[Game2P];
 		chara2 = base.gameObject.AddComponent<SOLMEZA_CharacterData>();
 		chara2.Name = chara2P.Name;
+		chara2.NPC = chara2P.NPC;
 		
 		player1Object.name = "Player1P";
 		player1Object.transform.parent = FightLogic.transform;
@@ -2638,9 +2640,8 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				}
 				else if(msg2P.IndexOf("2P_Super") >= 0)
 				{
-					// The index reads from alllmsg, which begins with msg1P. It only lands on the
-					// 2P code when msg1P is empty.
-					player2Process.fireSuperSkill(alllmsg.Substring(8, 1));
+					// The code follows "2P_Super" wherever msg2P sits in alllmsg.
+					player2Process.fireSuperSkill(alllmsg.Substring(alllmsg.IndexOf("2P_Super") + 8, 1));
 				}
 			}
 		}
@@ -2825,7 +2826,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			{
 				AchievementManager.AddVarCount("Defense1",1);
 			}
-			else if(player1Process.defenceCount >=5 && player1Process.defenceCount <= 20)
+			else if(player1Process.defenceCount >=5 && player1Process.defenceCount < 20)
 			{
 				AchievementManager.AddVarCount("Defense5",1);
 			}

@@ -248,7 +248,7 @@ public class SOLMEZA_GlobalProcess : MonoBehaviour
 		tempPlayer.Name = "Male";	
 		tempPlayer.PrefabName = "Archive/Player/Male/PlayerMale";
 		// These two entries set NPC to false. CreatAvatarPlayer calls buildPlayer only when NPC is
-		// true, so the avatar build is skipped for them.
+		// false, so only they get the avatar build.
 		tempPlayer.NPC = false;
 		g_Characters.Add(tempPlayer);
 		tempPlayer = gameObject.AddComponent<SOLMEZA_CharacterData>();
@@ -1328,8 +1328,8 @@ public class SOLMEZA_GlobalProcess : MonoBehaviour
 	{
 		SOLMEZA_CharacterData tempCharData = (SOLMEZA_CharacterData)g_Characters[avatarID];
 		GameObject tempObj = CreatSceneObject(tempCharData.PrefabName, position , rotation);
-		// Only characters flagged NPC get their parts built from AvatarPart.
-		if(tempCharData.NPC)
+		// Only the avatar characters, not flagged NPC, get their parts built from AvatarPart.
+		if(!tempCharData.NPC)
 		{
 			tempObj.GetComponent<SOLMEZA_PlayerAvatar>().buildPlayer(AvatarPart);
 		}

@@ -100,7 +100,8 @@ public class SOLMEZA_IntroProcess : MonoBehaviour
 
     public bool isIntroAnimEnd()
     {
-        // An empty name means no tracked clip. updateUIAnim clears it when the clip stops playing.
+        // An empty name means no tracked clip. updateUIAnim clears it when the clip's time has run
+        // out or it stops playing.
         if (curAnimName != string.Empty) { return false; }
 
         return true;
@@ -167,7 +168,10 @@ public class SOLMEZA_IntroProcess : MonoBehaviour
 
     private void updateUIAnim()
     {
-        if (!this.curAnimMenu.animation.IsPlaying(this.curAnimName))
+        // A clamped clip holds its last frame and still counts as playing, so its time is counted.
+        this.curAnimTime -= Time.deltaTime;
+
+        if (this.curAnimTime <= 0f || !this.curAnimMenu.animation.IsPlaying(this.curAnimName))
         {
             // Only the end clip hides the whole intro object, so g_IntroObject must be assigned by
             // then.

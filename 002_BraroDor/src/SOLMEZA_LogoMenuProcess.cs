@@ -12,6 +12,7 @@ public class SOLMEZA_LogoMenuProcess : MonoBehaviour {
     private int				fadeDir				= 0;
     private float			alpha				= 0;
     private float			fadeSpeed			= 0.2f;
+    private int				fadeFrame			= -1;
     
 	private void Awake()
 	{
@@ -83,6 +84,12 @@ public class SOLMEZA_LogoMenuProcess : MonoBehaviour {
 		{
 			dt = 0.05f;	
 		}
+		// OnGUI runs for several GUI events a frame; the fade steps on the first of them only.
+		if(fadeFrame == Time.frameCount)
+		{
+			dt = 0f;
+		}
+		fadeFrame = Time.frameCount;
 		
 		// fadeDir 0 means the sequence has ended, so nothing more happens after the main menu is
 		// requested.
@@ -97,6 +104,13 @@ public class SOLMEZA_LogoMenuProcess : MonoBehaviour {
 			return;
 		}
 		
+		if(logoTexture != null)
+		{
+			Color color = GUI.color;
+			GUI.color = new Color(color.r, color.g, color.b, alpha);
+			GUI.DrawTexture(new Rect(Screen.width/2-logoTexture.width/2, Screen.height/2-logoTexture.height/2, logoTexture.width, logoTexture.height), logoTexture);
+			GUI.color = color;
+		}
 		
 		if(alpha >= 1.0f)
 		{

@@ -519,8 +519,10 @@ public class SOLMEZA_MainMenuProcess : MonoBehaviour
 	{
 		// Clearing curAnimName is what lets Update resume input handling; FIFO messages queued
 		// during the animation are dropped so that keys pressed while it played do not act
-		// afterwards.
-		if(!curAnimMenu.animation.IsPlaying(curAnimName))
+		// afterwards. A clamped clip holds its last frame and still counts as playing, so its time
+		// is counted.
+		curAnimTime -= Time.deltaTime;
+		if(curAnimTime <= 0f || !curAnimMenu.animation.IsPlaying(curAnimName))
 		{
 			curAnimName = string.Empty;
 			curAnimTime = 0f;

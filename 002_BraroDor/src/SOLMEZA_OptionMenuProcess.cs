@@ -565,8 +565,8 @@ public class SOLMEZA_OptionMenuProcess : MonoBehaviour
         {
             SOLMEZA_SoundProcess.PlaySound(menuMoveSound);
             menuButtonIndex = 0;
-            // Index 4 is past the four setting rows. activeMenu reads menuList[4] straight away.
-            menuIndex = 4;
+            // The record boxes have no setting row of their own; the last row is highlighted.
+            menuIndex = 3;
             changeMenuState(true);
 
             curRecord = 0;
@@ -576,7 +576,7 @@ public class SOLMEZA_OptionMenuProcess : MonoBehaviour
         {
             SOLMEZA_SoundProcess.PlaySound(menuMoveSound);
             menuButtonIndex = 0;
-            menuIndex = 4;
+            menuIndex = 3;
             changeMenuState(true);
             curRecord = 1;
             return;

@@ -237,9 +237,11 @@ public class SOLMEZA_PadInputProcess : MonoBehaviour
 					}
 				}
 			}
-			else if(Input.GetTouch(i).phase==TouchPhase.Ended)
+			else if(Input.GetTouch(i).phase==TouchPhase.Ended || Input.GetTouch(i).phase==TouchPhase.Canceled)
 			{
-				if(Physics.Raycast(ray,out hit,float.PositiveInfinity))
+				// A pad finger lifted off the pads, or cancelled by the system, also drops the block.
+				bool padFinger = Input.GetTouch(i).fingerId == leftFingerId || Input.GetTouch(i).fingerId == rightFingerId;
+				if(Input.GetTouch(i).phase==TouchPhase.Ended && Physics.Raycast(ray,out hit,float.PositiveInfinity))
 				{
 					// Release outcome order: tap, then outward horizontal swipe, then upward, then
 					// inward. On the left pad a rightward swipe is a hook; on the right pad the
@@ -315,11 +317,15 @@ public class SOLMEZA_PadInputProcess : MonoBehaviour
 					// including long holds and downward swipes.
 					if(sendMsg == string.Empty)
 					{
-						if(hit.transform.gameObject==boardLeftMenu || hit.transform.gameObject==boardRightMenu)
+						if(hit.transform.gameObject==boardLeftMenu || hit.transform.gameObject==boardRightMenu || padFinger)
 						{
 							gameProcess.SendMessage("setPadInputMsg"+inputPlayerID,inputPlayerID + "_Parry:Off");
 						}
 					}
+				}
+				else if(padFinger)
+				{
+					gameProcess.SendMessage("setPadInputMsg"+inputPlayerID,inputPlayerID + "_Parry:Off");
 				}
 			}
 		}

@@ -59,6 +59,11 @@ public class SOLMEZA_PlayerAvatar : MonoBehaviour
 		{
 			return;
 		}
+		// Kept so changePart and getAvatarIndex see the built indices.
+		for(int i=0;i<size;i++)
+		{
+			mAvatarArray[i] = array[i];
+		}
 		
 		// Slot mapping on the main mesh: 0 face, 1 shoes, 2 hand, 3 foot, 4 body.
 		Material[] materials = mainMeshNode.renderer.materials;

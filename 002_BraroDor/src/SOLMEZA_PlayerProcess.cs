@@ -151,10 +151,10 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 			// 動作階段4
 		} else if (NowActionStep == 0) {
 			resetSpeicalParameters();
-			NowActionType = 0;
 			if (NowActionType == 1 && NowAttackType == 1) {
 				NextActionTime = Time.time - 1;
 			}
+			NowActionType = 0;
 		}
 	}
 	
@@ -1885,14 +1885,14 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 							special = 1;
 						}
 						if (special == 0) {
-							float poPer = NowAction.PoPer;
+							float poPer = TempAnim.PoPer;
 							poPer += SOLMEZA_GameData.GetPoPer(TempAnim.AttackType, Character.MASTER[TempAnim.AttackType - 1]);
 							if (Random.value < poPer) {
 								special = 2;
 							}
 						}
 						if (special == 0) {
-							float baoPer = NowAction.BaoPer;
+							float baoPer = TempAnim.BaoPer;
 							baoPer += SOLMEZA_GameData.GetBaoPer(TempAnim.AttackType, Character.MASTER[TempAnim.AttackType - 1]);
 							if (Random.value < baoPer) {
 								special = 4;
@@ -2543,7 +2543,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 	}
 	
 	private void hideRedScreen() {
-		RedScreen.guiTexture.enabled = true;
+		RedScreen.guiTexture.enabled = false;
 	}
 	
 	/**

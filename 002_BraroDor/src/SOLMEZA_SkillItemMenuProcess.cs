@@ -95,7 +95,8 @@ public class SOLMEZA_SkillItemMenuProcess : MonoBehaviour {
 		else {
 			obj = (Transform)itemList[i];
 		}
-		// A hidden slot is not re-enabled when it later gets a non-zero index.
+		// A hidden slot is shown again when it later gets a non-zero index.
+		obj.renderer.enabled = true;
 		if (index == 0) {
 			obj.renderer.enabled = false;
 		}
@@ -152,6 +153,7 @@ public class SOLMEZA_SkillItemMenuProcess : MonoBehaviour {
 		}
 		SOLMEZA_SoundProcess.PlaySound("MenuMove");
 		itemIndex = index;
+		changeIndex();
 	}
 	/// <summary>
 	/// Moves the selection by index with wraparound, e.g. -1 from slot 0 goes to 2.
@@ -186,11 +188,11 @@ public class SOLMEZA_SkillItemMenuProcess : MonoBehaviour {
 		if (isChanging) {
 			// Slide takes about 0.275 s: changingTime grows by 4 per second and stops at 1.1.
 			changingTime += Time.deltaTime * 4;
-			// The last frame before 1.1 may be at less than 1, but Lerp clamps, so positions land
-			// on the targets only if a frame reaches 1 or above first.
+			// A frame that passes 1.1 ends the slide; it is drawn at 1, so the rows land on their
+			// targets even when no earlier frame reached 1.
 			if (changingTime >= 1.1f) {
 				isChanging = false;
-				return;
+				changingTime = 1f;
 			}
 			int i = 0;
 			Transform obj = null;

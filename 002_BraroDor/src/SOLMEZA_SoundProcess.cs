@@ -118,9 +118,9 @@ public class SOLMEZA_SoundProcess : MonoBehaviour
             return;
         AudioClip clip = null;
 
-        // The queue is rebuilt only when the list has a comma; a single name leaves the queue as
-        // it was and only plays what is already queued.
-        if (szSoundNameList.IndexOf(",") >= 0)
+        // The queue is rebuilt when the list has a comma or nothing is queued; a single name with
+        // clips still queued leaves the queue as it was and only plays what is already queued.
+        if (szSoundNameList.IndexOf(",") >= 0 || m_SoundNameQueue.Count == 0)
         {
             m_SoundNameQueue.Clear();
             string[] sNameList;

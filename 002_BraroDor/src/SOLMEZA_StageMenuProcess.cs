@@ -365,8 +365,8 @@ public class SOLMEZA_StageMenuProcess : MonoBehaviour {
     }
 
     /// <summary>
-    /// Shows only the preview object for the current index; every other index leaves all three
-    /// hidden.
+    /// Shows only the preview object for the current index, in the order of notifyStageChangeText;
+    /// every other index leaves all three hidden.
     /// </summary>
     void notifyStageChangeAnim()
     {
@@ -374,11 +374,16 @@ public class SOLMEZA_StageMenuProcess : MonoBehaviour {
         Pavillion.SetActiveRecursively(false);
         Temple.SetActiveRecursively(false);
 
-        if (menuIndex==0)
+        int index = menuIndex;
+        if (SOLMEZA_GlobalProcess.g_VersionType == (int)Game_Lang_Area_Enum.Kor ||
+            SOLMEZA_GlobalProcess.g_VersionType == (int)Game_Lang_Area_Enum.Jap)
+            index = 2 - menuIndex;
+
+        if (index==0)
             Underground.SetActiveRecursively(true);
-        else if (menuIndex == 1)
+        else if (index == 1)
             Pavillion.SetActiveRecursively(true);
-        else if (menuIndex == 2)
+        else if (index == 2)
             Temple.SetActiveRecursively(true);
     }
 

@@ -24,7 +24,8 @@ namespace StandIns
         public string[] DeviceTypes = { null, "Joystick", "LenovoRC" };
         public int[] DeviceStates = { 0, 1, 1 };
         public string[] PairingStrings = { null, "gamezone://pair/1P", "gamezone://pair/2P" };
-        public int SwitchGameResult = 0;
+        /// <summary>The answer to SwitchGame; null gives none.</summary>
+        public string SwitchGameResult = "0";
         /// <summary>Every line the game sent, in order.</summary>
         public readonly List<string> Received = new List<string>();
         public Action<string> Log = s => { };
@@ -109,7 +110,7 @@ namespace StandIns
                         yield return "QRString\t" + player + "\t" + PairingStrings[player];
                     break;
                 case "SwitchGame":
-                    yield return "SwitchGameResult\t" + SwitchGameResult;
+                    if (SwitchGameResult != null) yield return "SwitchGameResult\t" + SwitchGameResult;
                     break;
             }
         }

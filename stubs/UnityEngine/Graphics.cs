@@ -229,6 +229,7 @@ namespace UnityEngine
     {
         public static GUISkin skin { get; set; } = new GUISkin();
         public static int depth { get; set; }
+        public static Color color { get; set; } = Color.white;
         public static void Box(Rect position, string text) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
         public static bool Button(Rect position, string text) { return false; }
