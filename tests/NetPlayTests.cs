@@ -71,6 +71,21 @@ public class NetPlayTests
     }
 
     [Fact]
+    public void TheBadLobbyDrawsWithItsOwnTextures()
+    {
+        Online();
+        Game_CommonDefine.g_GameID = Game_ID_Enum.BAD;
+        var go = new GameObject("lobby");
+        go.active = false;
+        Game_CommonLobby lobby = go.AddComponent<Game_CommonLobby>();
+        var mask = new Texture2D(1, 1) { name = "Masklayer_01" };
+        lobby.SOLMEZA_TextureList = new Texture2D[0];
+        lobby.BAD_TextureList = new[] { mask };
+        go.active = true;
+        Assert.Same(mask, Call(lobby, "getTextureByName", "Masklayer_01"));
+    }
+
+    [Fact]
     public void RoomSeatsAJoiningPlayerAndFreesTheSeat()
     {
         Online();
