@@ -45,11 +45,11 @@ namespace BeldaRa
         /// </summary>
         public int returnValue = -1;
 
-        public CalbeviaDBTask(CalbeviaDBTaskType t, string n, object[] p)
+        public CalbeviaDBTask(CalbeviaDBTaskType typeArg, string spNameArg, object[] spParamsArg)
         {
-            type = t;
-            spName = n;
-            spParams = p;
+            type = typeArg;
+            spName = spNameArg;
+            spParams = spParamsArg;
             createTime = System.Environment.TickCount;
         }
     }
@@ -61,10 +61,10 @@ namespace BeldaRa
     {
         public CalbeviaDBExecuteResultCallback callback;
 
-        public CalbeviaDBExecuteTask(string spNameArg, object[] spParamsArg, CalbeviaDBExecuteResultCallback c)
+        public CalbeviaDBExecuteTask(string spNameArg, object[] spParamsArg, CalbeviaDBExecuteResultCallback callbackArg)
             : base(CalbeviaDBTaskType.SQLEXECUTE, spNameArg, spParamsArg)
         {
-            callback = c;
+            callback = callbackArg;
         }
     }
 
@@ -79,10 +79,10 @@ namespace BeldaRa
         /// <summary>
         /// A query task's returnValue becomes 0 when a DataSet is produced.
         /// </summary>
-        public CalbeviaDBQueryTask(string spNameArg, object[] spParamsArg, CalbeviaDBQueryResultCallback c) :
+        public CalbeviaDBQueryTask(string spNameArg, object[] spParamsArg, CalbeviaDBQueryResultCallback callbackArg) :
             base(CalbeviaDBTaskType.SQLQUERY, spNameArg, spParamsArg)
         {
-            callback = c;
+            callback = callbackArg;
         }
     }
 }

@@ -53,7 +53,7 @@ namespace BeldaRa
                 workThread.Start();
                 return true;
             }
-            catch { }
+            catch
             {
                 bAlive = false;
                 workThread = null;

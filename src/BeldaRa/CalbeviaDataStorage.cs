@@ -43,14 +43,14 @@ namespace BeldaRa
 
         private void Open()
         {
-            if (_dbConn.State != System.Data.ConnectionState.Open)
+            if (_dbConn.State != ConnectionState.Open)
             {
                 _dbConn.Open();
             }
         }
         private void Close()
         {
-            if (_dbConn.State == System.Data.ConnectionState.Open)
+            if (_dbConn.State == ConnectionState.Open)
             {
                 _dbConn.Close();
             }
