@@ -108,7 +108,7 @@ public class CalbeviaDatabaseScheduler : MonoBehaviour
                     case CalbeviaDBTaskType.SQLEXECUTE:
                         {
                             CalbeviaDBExecuteTask execTask = (CalbeviaDBExecuteTask)task;
-                            execTask.callback(execTask.returnValue, (object[])execTask.returnParams);
+                            execTask.callback(execTask.returnValue, execTask.returnParams);
                         }
                         break;
                     case CalbeviaDBTaskType.SQLQUERY:

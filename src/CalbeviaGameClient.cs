@@ -78,14 +78,14 @@ public class CalbeviaGameClient : CalbeviaTcpClient
 		{
 		case CALBEVIA_GAME_MSGTYPE.USER_LOGIN_RESPONSE:
 			int state = message.args[1].GetInt32();
-			Log(BraroDorLogLevel.DEBUG, -2138995041, "USERLOGIN : " + state);
+			Log(BraroDorLogLevel.DEBUG, BraroDorLogCode.TEST, "USERLOGIN : " + state);
 			if (userLoginCallback != null) userLoginCallback(this, state);
 			if (state != 0) Disconnect();
 			break;
 		case CALBEVIA_GAME_MSGTYPE.PRIVILEGE_QEURY_RESPONSE:
 			string standard = message.args[1].GetAString();
 			string vip = message.args[2].GetAString();
-			Log(BraroDorLogLevel.DEBUG, -2138995041, "PRIVILEGE_QEURY : " + standard + ", " + vip);
+			Log(BraroDorLogLevel.DEBUG, BraroDorLogCode.TEST, "PRIVILEGE_QEURY : " + standard + ", " + vip);
 			if (privilegeQueryCallback != null) privilegeQueryCallback(this, standard, vip);
 			break;
 		default:

@@ -29,11 +29,11 @@ public abstract class CalbeviaTcpClient
 	/// </summary>
 	public class CalbeviaNetTask
 	{
-		public CalbeviaTcpClient.CalbeviaNetTaskType type;
+		public CalbeviaNetTaskType type;
 		public CalbeviaTcpClient session;
 		public int createTime;
 
-		public CalbeviaNetTask(CalbeviaTcpClient.CalbeviaNetTaskType t, CalbeviaTcpClient s)
+		public CalbeviaNetTask(CalbeviaNetTaskType t, CalbeviaTcpClient s)
 		{
 			type = t;
 			session = s;
@@ -41,28 +41,28 @@ public abstract class CalbeviaTcpClient
 		}
 	}
 
-	public class CalbeviaNetConnectTask: CalbeviaTcpClient.CalbeviaNetTask
+	public class CalbeviaNetConnectTask: CalbeviaNetTask
 	{
 		public bool bConnected;
 
-		public CalbeviaNetConnectTask(CalbeviaTcpClient s, bool connected): base(CalbeviaTcpClient.CalbeviaNetTaskType.CONNECT, s)
+		public CalbeviaNetConnectTask(CalbeviaTcpClient s, bool connected): base(CalbeviaNetTaskType.CONNECT, s)
 		{
 			bConnected = connected;
 		}
 	}
 
-	public class CalbeviaNetDisconnectTask: CalbeviaTcpClient.CalbeviaNetTask
+	public class CalbeviaNetDisconnectTask: CalbeviaNetTask
 	{
-		public CalbeviaNetDisconnectTask(CalbeviaTcpClient s): base(CalbeviaTcpClient.CalbeviaNetTaskType.DISCONNECT, s)
+		public CalbeviaNetDisconnectTask(CalbeviaTcpClient s): base(CalbeviaNetTaskType.DISCONNECT, s)
 		{
 		}
 	}
 
-	public class CalbeviaNetReceiveTask: CalbeviaTcpClient.CalbeviaNetTask
+	public class CalbeviaNetReceiveTask: CalbeviaNetTask
 	{
 		public List<byte> data;
 
-		public CalbeviaNetReceiveTask(CalbeviaTcpClient s, List<byte> d): base(CalbeviaTcpClient.CalbeviaNetTaskType.RECEIVE, s)
+		public CalbeviaNetReceiveTask(CalbeviaTcpClient s, List<byte> d): base(CalbeviaNetTaskType.RECEIVE, s)
 		{
 			data = d;
 		}
@@ -70,12 +70,12 @@ public abstract class CalbeviaTcpClient
 
 	#region Forward RPC
 	#region client use
-	public class CalbeviaNetLogTask: CalbeviaTcpClient.CalbeviaNetTask
+	public class CalbeviaNetLogTask: CalbeviaNetTask
 	{
 		public int logErrCode;
 		public string msg;
 
-		public CalbeviaNetLogTask(CalbeviaTcpClient s, int e, string m): base(CalbeviaTcpClient.CalbeviaNetTaskType.LOG, s)
+		public CalbeviaNetLogTask(CalbeviaTcpClient s, int e, string m): base(CalbeviaNetTaskType.LOG, s)
 		{
 			logErrCode = e;
 			msg = m;
@@ -84,7 +84,7 @@ public abstract class CalbeviaTcpClient
 	#endregion
 
 	#region client and server share
-	public class CalbeviaNetForwardRPCTask: CalbeviaTcpClient.CalbeviaNetTask
+	public class CalbeviaNetForwardRPCTask: CalbeviaNetTask
 	{
 		public string attach;
 		public string target;
@@ -123,7 +123,7 @@ public abstract class CalbeviaTcpClient
     private int pingLastTime;
 
 	#region logger
-	private int logLevel = 2;
+	private int logLevel = BraroDorLogLevel.NORMAL;
 	private CalbeviaClientLogCallback logCallback;
 	#endregion
 
@@ -186,8 +186,8 @@ public abstract class CalbeviaTcpClient
 
 	protected void Log(int level, int logErrCode, string msg)
 	{
-		// level is a bit mask tested against logLevel; with the default of 2, only level 2 passes,
-		// so calls at level 1 or 8 are dropped.
+		// level is a bit mask tested against logLevel; with the default of NORMAL, only NORMAL passes,
+		// so calls at DEBUG or ERROR are dropped.
 		if ((level & logLevel) > 0)
 		{
 			AddTask(new CalbeviaNetLogTask(this, logErrCode, msg));
@@ -232,7 +232,7 @@ public abstract class CalbeviaTcpClient
         List<byte> data = NetDataEncode(buffer.GetWriteBytes());
         if (data == null)
         {
-            Log(8, (int)BraroDorLogCode.SENDDATAFAIL, "send data encoding fail");
+            Log(BraroDorLogLevel.ERROR, BraroDorLogCode.SENDDATAFAIL, "send data encoding fail");
             return false;
         }
         return SendNetByteData(data);
@@ -245,7 +245,7 @@ public abstract class CalbeviaTcpClient
         CalbeviaNetMessage message = new CalbeviaNetMessage();
         // This builds a message with empty routing fields so Update treats it as a system message:
         // arg 0 is the type, arg 1 the send tick.
-        message.SetTarget(string.Empty, string.Empty, string.Empty, new CalbeviaVariant(3), new CalbeviaVariant(System.Environment.TickCount));
+        message.SetTarget(string.Empty, string.Empty, string.Empty, new CalbeviaVariant((int)BRARODOR_MSGTYPE.TESTLATENCY_RESPONSE), new CalbeviaVariant(System.Environment.TickCount));
         // The ping is queued straight back as a receive task, so the latency measured is one queue
         // round trip on the main thread.
         AddTask(new CalbeviaNetReceiveTask(this, message.BuildMessage().GetWriteBytes()));
@@ -383,9 +383,9 @@ public abstract class CalbeviaTcpClient
 							// A system message with no args leaves args null and makes this line
 							// throw.
 							int msgType = message.args[0].GetInt32();
-							// Types below 9999 are handled here; 9999 and above go to the
-							// subclass.
-							if (msgType < 9999)
+							// Types below CUSTOM (9999) are handled here; CUSTOM and above go
+							// to the subclass.
+							if (msgType < (int)BRARODOR_MSGTYPE.CUSTOM)
 							{
 								switch(msgType)
 								{
@@ -396,7 +396,7 @@ public abstract class CalbeviaTcpClient
 									int timeToComplete = System.Environment.TickCount - message.args[1].GetInt32();
 
 									string log = "TESTLATENCY : " + timeToComplete;
-                                    Log(1, (int)BraroDorLogCode.TEST, log);						
+                                    Log(BraroDorLogLevel.DEBUG, BraroDorLogCode.TEST, log);						
 
 								    if (testLatencyCallback != null)
 									{

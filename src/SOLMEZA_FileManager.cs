@@ -99,15 +99,13 @@ public class SOLMEZA_FileManager : MonoBehaviour {
 	public static string[] GetLines(string sData)
 	{
 		// Splits on '\n' only, so lines from CRLF text keep a trailing '\r'.
-		string[] sTexts = sData.Split('\n');		
-		return sTexts;
+		return sData.Split('\n');
 	}
 	
 	public static string[] GetFields(string sData)
 	{
 		// Splits on every '=', unlike ReadIniFile.
-		string[] sTables = sData.Split('=');		
-		return sTables;
+		return sData.Split('=');
 	}
 
 	public static void WriteLog(string sMsg, SOLMEZA_LogType eType)

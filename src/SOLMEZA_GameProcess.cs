@@ -3280,7 +3280,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			}
 		}
 		
-		for(int i=0;i<(int)trainOKCount;i++)
+		for(int i=0;i<trainOKCount;i++)
 		{
 			GUI.DrawTexture(new Rect(xRate*72.3f+xRate*5.4f*i, yRate*57.3f, xRate*6, xRate*6), SOLMEZA_GUIProcess.GetPicture("red"));
 		}

@@ -229,7 +229,7 @@ public class SOLMEZA_StageMenuProcess : MonoBehaviour {
             curAnimName = animName;
             // Expected duration: a 2 s clip at speed 0.5 gives 4 s; with mid it starts half way
             // and the time halves to 2 s.
-            curAnimTime = animState.length / (float)speedAbs;
+            curAnimTime = animState.length / speedAbs;
 			
             if (mid)
             {
