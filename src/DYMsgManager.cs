@@ -56,7 +56,7 @@ public class DYMsgManager : MonoBehaviour
 
         if (!DYMsgDownload.IsFinish) return;
 
-        if (SOLMEZA_GameProcess.GameMode == 1 && SOLMEZA_GameFifo.Devices[1].Status != enumDeviceStatus.Connected) return;
+        if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY && SOLMEZA_GameFifo.Devices[1].Status != enumDeviceStatus.Connected) return;
 
         GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), (Texture)DYMsgDownload.MsgTexture);
 

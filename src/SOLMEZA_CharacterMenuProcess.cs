@@ -406,7 +406,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 		// menuList.
 		GameObject.Find("Ak_Opponent_CutOut_Half").renderer.material.mainTexture = characterPic[menuIndex];
 		GameObject.Find("Ak_Opponent_Fadedflag_Brazil").renderer.material.mainTexture = fadeFlagPic[menuIndex];
-		if (SOLMEZA_GlobalProcess.g_Language == 4)
+		if (SOLMEZA_GlobalProcess.g_Language == (int)SOLMEZA_LanguageList.JP)
 		{
 			GameObject.Find("Ak_Opponent_Name_DiegoForlan_tw").renderer.material.mainTexture = nameJpPic[menuIndex];
 		}
@@ -425,7 +425,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 
         // Back from a second pick reloads this scene at the first pick; back from a first pick
         // returns to the main menu.
-        if(SOLMEZA_GameProcess.GameMode == 1)
+        if(SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY)
         {
 			if (g_SelectMode == 0)
 			{
@@ -437,7 +437,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 				nextSceneName = "SOLMEZA_CharacterMenu";
 			}
         }
-        else if(SOLMEZA_GameProcess.GameMode == 2)
+        else if(SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.VERSUS_PLAY)
         {
 			if (g_SelectMode == 1)
 			{
@@ -449,7 +449,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 				nextSceneName = "SOLMEZA_CharacterMenu";
 			}
         }
-        else if(SOLMEZA_GameProcess.GameMode == 4)
+        else if(SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY)
         {
 			nextSceneName = "SOLMEZA_MainMenu";
         }
@@ -459,7 +459,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 	{
         SOLMEZA_SoundProcess.PlaySound("MenuConform");
 
-		if(SOLMEZA_GameProcess.GameMode == 1)
+		if(SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY)
 		{
 			if (g_SelectMode == 0)
 			{
@@ -474,7 +474,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 				nextSceneName = "SOLMEZA_StageMenu";
 			}
 		}
-		else if(SOLMEZA_GameProcess.GameMode == 2)
+		else if(SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.VERSUS_PLAY)
 		{
 			if (g_SelectMode == 1)
 			{
@@ -488,7 +488,7 @@ public class SOLMEZA_CharacterMenuProcess : MonoBehaviour {
 				nextSceneName = "SOLMEZA_StageMenu";
 			}
 		}
-		else if(SOLMEZA_GameProcess.GameMode == 4)
+		else if(SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY)
 		{
 			Game_CommonDefine.g_GameID = Game_ID_Enum.SOLMEZA;
 			Game_CommonDefine.g_UserName = SOLMEZA_NetProcess.GetUserName();

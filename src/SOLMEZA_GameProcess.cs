@@ -46,7 +46,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	public const int VERSUS_PLAY = 2;
 	public const int TRAINING_PLAY = 3;
 	public const int ONLINE_PLAY = 4;
-	public static int GameMode = 1;
+	public static int GameMode = ONE_PLAY;
 	public static int GameLevel = 3;
 	public static int GamePlace = 1;
 	public static int GameRound = 1;
@@ -244,7 +244,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		SOLMEZA_GlobalProcess.CreatSceneObject("Archive/Game/GameLogic"+  GamePlace.ToString(), Vector3.zero, Quaternion.identity);
 		
 		NetObject = GameObject.Find("NetLogic");
-		if(GameMode != 4)
+		if(GameMode != ONLINE_PLAY)
 		{
 			NetObject.active = false;
 		}
@@ -293,21 +293,21 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				
 		int playerType = 0;
 		int robotType = 0;
-		if(GameMode == 1)
+		if(GameMode == ONE_PLAY)
 		{
 			playerType = 1;
 		}
-		else if(GameMode == 2)
+		else if(GameMode == VERSUS_PLAY)
 		{
 			playerType = 1;
 			robotType = 1;
 		}
-		else if(GameMode == 3)
+		else if(GameMode == TRAINING_PLAY)
 		{
 			playerType = 1;
 			robotType = 3;
 		}
-		else if(GameMode == 4)
+		else if(GameMode == ONLINE_PLAY)
 		{
 			// Online, the local seat drives a player type of 1, and the other side gets 2.
 			playerType = (SOLMEZA_NetProcess.g_SeatIndex == 1) ? 1 : 2;
@@ -318,7 +318,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		int i = 0;
 		int[] characterId = new int[2] { 1, 1};
 		string[] player2Avatar = new string[2] {string.Empty, string.Empty};
-		if(GameMode == 4)
+		if(GameMode == ONLINE_PLAY)
 		{
 			for(i=0;i<SOLMEZA_NetProcess.g_SeatList.Count;i++)
 			{
@@ -402,7 +402,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		//andorid init
 		if(SOLMEZA_GlobalProcess.g_IsAndroid)
 		{
-			if(GameMode == 2)
+			if(GameMode == VERSUS_PLAY)
 			{
 				padInputMenu1P = SOLMEZA_GlobalProcess.CreatSceneObject("Archive/Common/PadInput", new Vector3(-10, -10, 0), Quaternion.identity);
 				padInputMenu1P.name += "1P";
@@ -578,7 +578,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			{
 				callGameStart = false;
 				
-				if(GameMode == 3)
+				if(GameMode == TRAINING_PLAY)
 				{
 					menuTrain.SendMessage("setTrainMenuActive", true);
 					menuTrain.SendMessage("notifyStepChange", trainStep);
@@ -592,7 +592,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 					menuRoundLight.SendMessage("setRoundLightMenuActive", true);
 					GameStep = SOLMEZA_GameState.ShowWait;
 				}
-				if(GameMode == 4||GameMode ==1)
+				if(GameMode == ONLINE_PLAY||GameMode == ONE_PLAY)
 				{
 					if(SOLMEZA_GlobalProcess.g_OpenItem == true)
 					{
@@ -767,7 +767,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				int hp2 = player2Process.getNowHP();
 				int ap2 = player2Process.getNowAP();
 				
-				if(GameMode == 4)
+				if(GameMode == ONLINE_PLAY)
 				{
 					// In network play only the host decides the round start and sends HP/AP.
 					// Clients wait in NetWait for that message.
@@ -801,7 +801,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		fightWaitTime += Time.deltaTime;
 		if(fightWaitTime >= 1.8f)
 		{
-			if(GameMode == 3)
+			if(GameMode == TRAINING_PLAY)
 			{
 				nextStep();
 			}
@@ -821,7 +821,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		
 		// Training (mode 3) has no clock. In other modes the counter ticks once per fightPowerTime
 		// of game time, 1 second by default, independent of frame rate.
-		if(GameMode != 3)
+		if(GameMode != TRAINING_PLAY)
 		if(realTime >= fightLastTime + fightPowerTime)
 		{
 			fightLastTime = realTime;
@@ -847,7 +847,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		player2Process.ManualCheck();
 		player1Process.ManualCheck();
 		
-		if(GameMode == 3)
+		if(GameMode == TRAINING_PLAY)
 		{
 			updateTrain();
 		}
@@ -861,7 +861,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		// HP yields 0, a draw.
 		if(fightRound < fightMaxRound)
 		{
-			if(GameMode == 4)
+			if(GameMode == ONLINE_PLAY)
 			{
 				if(Game_CommonDefine.IsHost())
 				{
@@ -1133,7 +1133,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		// Input is read before the pause check so the pause menu can still be driven while paused.
 		checkInput();
 		
-		if(GameMode != 4)
+		if(GameMode != ONLINE_PLAY)
 		{
 			// Losing the offline connection forces a pause once. The !IsGamePause test keeps it
 			// from toggling back every frame.
@@ -1142,7 +1142,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			
 		}
 		
-		if(GameMode != 4)
+		if(GameMode != ONLINE_PLAY)
 		{
 			// Network matches keep updating while paused, because PauseGame also leaves timeScale
 			// alone there.
@@ -1303,7 +1303,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		SOLMEZA_IntroProcess.g_IntroObject.SendMessage("playIntroEndAnim");
 		
 		callGameStart = true;
-		if(GameMode == 1)
+		if(GameMode == ONE_PLAY)
 		{
 			AchievementManager.AddVarCount("logingame   1",1);
 			AchievementManager.AddVarCount("logingame",1);
@@ -1350,7 +1350,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		IsGamePause = !IsGamePause;
 		// In network mode the simulation is not frozen. Only the menu and input scene change,
 		// since peers keep running.
-		if(GameMode != 4)
+		if(GameMode != ONLINE_PLAY)
 		{
 			if(IsGamePause)
 			{
@@ -1373,7 +1373,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			SOLMEZA_GlobalProcess.SetFifoScene(2, 1);
 			menuPauseOver.SendMessage ("setMenuActive", true);
 			Debug.Log("game pause+++++++++++++++++++++");
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				if(introPeopleShakeHand.animation.isPlaying)
 				{
@@ -1381,7 +1381,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 					introPeopleShakeHand.SetActiveRecursively(false);
 				}
 			}
-			else if(GameMode == 2)
+			else if(GameMode == VERSUS_PLAY)
 			{
 				if(introPeopleShakeHand.animation.isPlaying)
 				{
@@ -1408,7 +1408,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	
 	void leaveGame()
 	{
-		if(GameMode == 4)
+		if(GameMode == ONLINE_PLAY)
 		{
 			Network.Disconnect();
 			MasterServer.UnregisterHost();
@@ -1424,7 +1424,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	
 	void restartGame()
 	{
-		if(GameMode == 4)
+		if(GameMode == ONLINE_PLAY)
 		{
 			if(Game_CommonDefine.IsHost() || Game_CommonDefine.IsSpecialClient())
 			{
@@ -1442,7 +1442,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	
 	void notifyGameOver(int win)
 	{
-		if(GameMode == 4)
+		if(GameMode == ONLINE_PLAY)
 		{
 			if(Game_CommonDefine.IsHost())
 			{
@@ -1547,15 +1547,15 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		else if(WinPlayer == 1)
 		{
 			player1Process.setAction("GameOver");
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				menuWinLose.SendMessage("showResultAnim", 3);
 			}
-			else if(GameMode == 2)
+			else if(GameMode == VERSUS_PLAY)
 			{
 				menuWinLose.SendMessage("showResultAnim", 5);
 			}
-			else if(GameMode == 4)
+			else if(GameMode == ONLINE_PLAY)
 			{
 				if(SOLMEZA_NetProcess.g_SeatIndex == 1 || SOLMEZA_NetProcess.g_SeatIndex == 0)
 					menuWinLose.SendMessage("showResultAnim", 3);
@@ -1566,15 +1566,15 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		else if(WinPlayer == 2)
 		{
 			player2Process.setAction("GameOver");
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				menuWinLose.SendMessage("showResultAnim", 4);
 			}
-			else if(GameMode == 2)
+			else if(GameMode == VERSUS_PLAY)
 			{
 				menuWinLose.SendMessage("showResultAnim", 6);
 			}
-			else if(GameMode == 4)
+			else if(GameMode == ONLINE_PLAY)
 			{
 				if(SOLMEZA_NetProcess.g_SeatIndex == 2)
 					menuWinLose.SendMessage("showResultAnim", 3);
@@ -1788,12 +1788,12 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	
 	public static void StopEffectCamera()
 	{
-		if(GameMode == 2)
+		if(GameMode == VERSUS_PLAY)
 		{
 			cam1P.camera.enabled = true;
 			cam2P.camera.enabled = true;
 		}
-		else if(GameMode == 4)
+		else if(GameMode == ONLINE_PLAY)
 		{
 			// Seat 0 or 1 sees through the 1P camera, and seat 2 through the 2P camera.
 			if(SOLMEZA_NetProcess.g_SeatIndex == 1 || SOLMEZA_NetProcess.g_SeatIndex == 0)
@@ -1841,7 +1841,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		cam2P.transform.position = camMain.transform.position;
 		cam2P.transform.rotation = camMain.transform.rotation;
 		
-		if(GameMode == 2)
+		if(GameMode == VERSUS_PLAY)
 		{
 			// In two-player local mode the screen is split into left and right halves.
 			cam1P.camera.rect = new Rect(0, 0, 0.5f, 1);
@@ -1849,7 +1849,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			cam1P.camera.enabled = true;
 			cam2P.camera.enabled = true;
 		}
-		else if(GameMode == 4)
+		else if(GameMode == ONLINE_PLAY)
 		{
 			if(SOLMEZA_NetProcess.g_SeatIndex == 1 || SOLMEZA_NetProcess.g_SeatIndex == 0)
 				cam1P.camera.enabled = true;
@@ -1881,7 +1881,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		
 		// The host pushes elapsed time to peers every 10 displayed seconds, skipping the first 10
 		// and the last 5. With fightMaxTime 180 it sends at 160, 150, ... down to 10 left.
-		if(GameMode == 4 && Game_CommonDefine.IsHost() && leftTime > 5 && leftTime < fightMaxTime - 10 && leftTime % 10 == 0)
+		if(GameMode == ONLINE_PLAY && Game_CommonDefine.IsHost() && leftTime > 5 && leftTime < fightMaxTime - 10 && leftTime % 10 == 0)
 		{
 			NetLogic.sendFightTime(fightUseTime);
 		}
@@ -1916,7 +1916,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 	{
 		
 		
-		if(GameMode == 1)
+		if(GameMode == ONE_PLAY)
 		if(introPeopleShakeHand.animation.isPlaying)
 			return;
 
@@ -2060,7 +2060,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		if(GameStep != SOLMEZA_GameState.Fight && GameStep != SOLMEZA_GameState.FallCount)
 			return;
 		
-		if(GameMode == 1 || GameMode == 2||GameMode == 3)
+		if(GameMode == ONE_PLAY || GameMode == VERSUS_PLAY||GameMode == TRAINING_PLAY)
 		{
 			if(msg1P.IndexOf("1P:PunchJab:Left") >= 0)
 			{
@@ -2139,7 +2139,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				player1Process.addKeyQueue(msg);
 			}
 			
-			if(GameMode == 2)
+			if(GameMode == VERSUS_PLAY)
 			{
 				if(msg2P.IndexOf("2P:PunchJab:Left") >= 0)
 				{
@@ -2219,7 +2219,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				}
 			}
 		}
-		else if(GameMode == 4)
+		else if(GameMode == ONLINE_PLAY)
 		{
 			if(SOLMEZA_NetProcess.g_SeatIndex == 1)
 			{
@@ -2423,7 +2423,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		
 		if(Application.platform == RuntimePlatform.Android)
 		{
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				CheckUserIsNotMove(alllmsg);
 			}
@@ -2527,7 +2527,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		if(GameStep != SOLMEZA_GameState.Fight && GameStep != SOLMEZA_GameState.FallCount)
 			return;
 		
-		if(GameMode == 1 || GameMode == 2||GameMode == 3)
+		if(GameMode == ONE_PLAY || GameMode == VERSUS_PLAY||GameMode == TRAINING_PLAY)
 		{
 			if(msg1P.IndexOf("1P_PunchJab:Right") >= 0)
 			{
@@ -2587,7 +2587,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				player1Process.fireSuperSkill(alllmsg.Substring(8, 1));
 			}
 			
-			if(GameMode == 2)
+			if(GameMode == VERSUS_PLAY)
 			{
 				if(msg2P.IndexOf("2P_PunchJab:Right") >= 0)
 				{
@@ -2645,7 +2645,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 				}
 			}
 		}
-		else if(GameMode == 4)
+		else if(GameMode == ONLINE_PLAY)
 		{
 			if(SOLMEZA_NetProcess.g_SeatIndex == 1)
 			{
@@ -2796,11 +2796,11 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			System.TimeSpan ts = gamePlayEndTime.Subtract(gamePlayStartTime);
 			Debug.Log("play time:" + ts.TotalSeconds);
 			
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				DYGameLog.g_GameLog.lstPlayedTime.Add((int)ts.TotalSeconds);
 			}
-			else if(GameMode == 2)
+			else if(GameMode == VERSUS_PLAY)
 			{
 				DYGameLog.g_GameLog.lstPlayedTime.Add((int)ts.TotalSeconds);
 				DYGameLog.g_GameLog.lstMultiPlayedTime.Add((int)ts.TotalSeconds);
@@ -2816,7 +2816,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		Debug.LogWarning("DALROVIO Defence count:" + player1Process.defenceCount);
 		
 		
-		if(GameMode == 1)
+		if(GameMode == ONE_PLAY)
 		{
 			
 			AchievementManager.AddVarCount("single play 1",1);
@@ -2961,12 +2961,12 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			}
 			
 		}
-		else if(GameMode == 2)
+		else if(GameMode == VERSUS_PLAY)
 		{
 			AchievementManager.AddVarCount("Double play 1",1);
 			
 		}
-		else if(GameMode == 3)
+		else if(GameMode == TRAINING_PLAY)
 		{
 			AchievementManager.AddVarCount("finish traning mode",1);
 		}
@@ -3385,7 +3385,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		GUI.DrawTexture(new Rect(xRate*90, xRate*1f, xRate*5.5f, xRate*4.5f), SOLMEZA_GUIProcess.GetPicture(uniName));
 		
 		string text2P = "Ak_text_CPU_en";
-		if(GameMode == 2 || GameMode == 4)
+		if(GameMode == VERSUS_PLAY || GameMode == ONLINE_PLAY)
 			text2P = "Ak_text_2P_en";
 		GUI.DrawTexture(new Rect(xRate*91, xRate*3.2f, xRate*5.5f, xRate*3f), SOLMEZA_GUIProcess.GetPicture(text2P));
 		
@@ -3434,7 +3434,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		// A state type of 5 or more shows the shake hint figure.
 		if(player1Process.getStateType() >= 5)
 		{
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				if(!introPeopleShakeHand.animation.isPlaying)
 				{
@@ -3450,7 +3450,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 					ShowWhitePeople(introPeopleShakeHand,"Shake");
 				}
 			}
-			else if(GameMode == 2)
+			else if(GameMode == VERSUS_PLAY)
 			{
 				if(!introPeopleShakeHand_2.animation.isPlaying)
 				{
@@ -3461,7 +3461,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		}
 		else
 		{
-			if(GameMode == 1)
+			if(GameMode == ONE_PLAY)
 			{
 				if(introPeopleShakeHand.animation.isPlaying)
 				{
@@ -3479,7 +3479,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 					
 				}
 			}
-			else if(GameMode == 2)
+			else if(GameMode == VERSUS_PLAY)
 			{
 				if(introPeopleShakeHand_2.animation.isPlaying)
 				{
@@ -3491,7 +3491,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		
 		if(player2Process.getStateType() >= 5)
 		{
-			if(GameMode == 2)
+			if(GameMode == VERSUS_PLAY)
 			{
 				if(!introPeopleShakeHand.animation.isPlaying)
 				{
@@ -3502,7 +3502,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 		}
 		else
 		{
-			if(GameMode == 2)
+			if(GameMode == VERSUS_PLAY)
 			{
 				if(introPeopleShakeHand.animation.isPlaying)
 				{
@@ -3523,7 +3523,7 @@ public class SOLMEZA_GameProcess : MonoBehaviour
 			return;
 		GUI.depth = 2;
 		
-		if(GameMode == 3 && MAchivementUIManager.Instance().mInfoUI == null)
+		if(GameMode == TRAINING_PLAY && MAchivementUIManager.Instance().mInfoUI == null)
 		{
 			drawTrainUI();
 		}

@@ -23,7 +23,7 @@ public class SOLMEZA_GlobalProcess : MonoBehaviour
 	/// </summary>
 	public static SOLMEZA_GameLogicServer gameLogicServer = null;
 	[HideInInspector]
-	public static int g_Language = 1;
+	public static int g_Language = (int)SOLMEZA_LanguageList.CN;
 	public static bool g_IsShowCursor = true;
 	public static bool g_UseKeyboard = true;
 	public static bool g_UsePadInput = false;
@@ -1145,7 +1145,7 @@ public class SOLMEZA_GlobalProcess : MonoBehaviour
 	{
 		g_IsLoadGame = false;
 		// Game mode 4 waits for the network load instead of starting at once.
-		if(SOLMEZA_GameProcess.GameMode != 4)
+		if(SOLMEZA_GameProcess.GameMode != SOLMEZA_GameProcess.ONLINE_PLAY)
 			SOLMEZA_GameProcess.StartGame();
 		else
 		{

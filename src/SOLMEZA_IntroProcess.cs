@@ -45,7 +45,7 @@ public class SOLMEZA_IntroProcess : MonoBehaviour
         .renderer.material.mainTexture = this.flagPic[SOLMEZA_GameProcess.Game2P - 1];
 
         //JP
-        if (SOLMEZA_GlobalProcess.g_Language == 4)
+        if (SOLMEZA_GlobalProcess.g_Language == (int)SOLMEZA_LanguageList.JP)
         {
             // Language 4 takes nameJpPic and any other value takes nameCnPic. The English name row
             // is set in both cases.

@@ -181,7 +181,7 @@ public class SOLMEZA_NetRoomProcess : MonoBehaviour
 	    SOLMEZA_GameProcess.Game1P = selChar[0];
 	    SOLMEZA_GameProcess.Game2P = selChar[1];
 
-	    SOLMEZA_GameProcess.GameMode = 4;
+	    SOLMEZA_GameProcess.GameMode = SOLMEZA_GameProcess.ONLINE_PLAY;
 	    SOLMEZA_GameProcess.GamePlace = mRoomObject.GetComponent<Game_CommonRoom>().getSceneIndex();
 	    SOLMEZA_GameProcess.fightMaxRound = mRoomObject.GetComponent<Game_CommonRoom>().getRoundNum();
 	    SOLMEZA_GameProcess.fightMaxTime = mRoomObject.GetComponent<Game_CommonRoom>().getScoreNum();

@@ -177,7 +177,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		}
 		
 		// 只有 VS NPC 或 VS PLAYER LOCAL 或 VS PLAYER NET HOST 有效
-		if (SOLMEZA_GameProcess.GameMode == 1 || SOLMEZA_GameProcess.GameMode == 2 || SOLMEZA_GameProcess.GameMode == 4 && Game_CommonDefine.IsHost()) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY || SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.VERSUS_PLAY || SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY && Game_CommonDefine.IsHost()) {
 			// The injury animation deals half of ATT times the action's AttPer. For example, ATT
 			// 200 and AttPer 1.5 give 150 HP, and AP gain is that value times (ApPer + level
 			// bonus).
@@ -220,7 +220,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		NowATT = Character.ATT;
 		NowSPD = Character.SPD;
 		NowDOD = Character.DOD;
-		if (SOLMEZA_GameProcess.GameMode == 4) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 			NetLogic = GameObject.Find("NetLogic").GetComponent<SOLMEZA_NetGameProcess>();
 		}
 		
@@ -248,7 +248,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		foreach (SOLMEZA_PlayerAction TempAnim in SOLMEZA_GlobalProcess.g_Actions) {
 			// 動作按鍵
 			if (PlayerType == 1) {
-				if (SOLMEZA_GameProcess.GameMode == 4) {
+				if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 					// In network play each peer uses the first key set. Locally, 2P takes the
 					// second.
 					if (TempAnim.CtrlKeys.Length > 0) ActionKeys.Add(TempAnim.CtrlKeys[0]);
@@ -405,7 +405,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		AnimationState _state = animation[NowAction.AnimName];
 		_state.speed = NowAction.PlaySpeed;
 		
-		if (SOLMEZA_GameProcess.GameMode == 1 && PlayerID == 1) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY && PlayerID == 1) {
 			if (NowAction.AnimName == "LeftUppercut" || NowAction.AnimName == "RightUppercut") {
 				Debug.Log("shrink play anim!!!! speed:" + _state.speed + " anim.length" + _state.length);
 				_state.time = 0.2f;
@@ -435,7 +435,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		NextActionTime = Time.time + _state.length / _state.speed;
 		
 		// 判斷此動作是否能使用個人技
-		if (SOLMEZA_GameProcess.GameMode == 3) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.TRAINING_PLAY) {
 			if (NowAction.AnimName == "Provoke") {
 				IsUniqueSkill = true;
 			} else {
@@ -538,7 +538,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		}
 		
 		// 只有 VS NPC 或 VS PLAYER LOCAL 或 VS PLAYER NET HOST 有效
-		if (SOLMEZA_GameProcess.GameMode == 1 || SOLMEZA_GameProcess.GameMode == 2 || SOLMEZA_GameProcess.GameMode == 4 && Game_CommonDefine.IsHost()) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY || SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.VERSUS_PLAY || SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY && Game_CommonDefine.IsHost()) {
 			parseConsume();
 		}
 	}
@@ -590,7 +590,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		// Mode 4 always uses screen 1 because each peer sees only its own boxer. Types 5 and up
 		// are special states: entering one sets scene 3, and leaving one sets scene 2.
 		if (PlayerType == 1) {
-			if (SOLMEZA_GameProcess.GameMode == 4) {
+			if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 				if (TempAnim.ActionType >= 5) {
 					SOLMEZA_GlobalProcess.SetFifoScene(1, 3);
 				} else if (NowStateType >= 5) {
@@ -889,7 +889,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		if (itemId != 0) {
 			// Item use is always broadcast, but stats change only on the host or offline. Clients
 			// get them through receiveNetFightVal.
-			if (SOLMEZA_GameProcess.GameMode == 4) {
+			if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 				NetLogic.sendUseItem(itemId);
 				if (Game_CommonDefine.IsHost()) {
 					processItem(itemId);
@@ -955,7 +955,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		
 		if (PlayerType == 1) {
 			// 網路對戰或本地 1P 才接受個人技與道具按鍵
-			if (SOLMEZA_GameProcess.GameMode == 4 || PlayerID == 1) {
+			if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY || PlayerID == 1) {
 				if (SOLMEZA_GameProcess.GameStep == SOLMEZA_GameState.Fight) {
 					if (Input.GetKeyDown("1")) addKeyQueue("UniqueSkill_B_01");
 					if (Input.GetKeyDown("2")) addKeyQueue("UniqueSkill_B_02");
@@ -977,7 +977,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 			
 			// 格檔按鍵
 			KeyCode parryKey = KeyCode.E;
-			if (SOLMEZA_GameProcess.GameMode != 4 && PlayerID != 1) {
+			if (SOLMEZA_GameProcess.GameMode != SOLMEZA_GameProcess.ONLINE_PLAY && PlayerID != 1) {
 				parryKey = KeyCode.I;
 			}
 			if (Input.GetKeyDown(parryKey)) addKeyQueue("Parry:On");
@@ -1253,7 +1253,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 			if (NowAction.AnimName == "LeftDrawAway" && dir == 1) {
 				return false;
 			}
-			if (SOLMEZA_GameProcess.GameMode == 4) {
+			if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 				return true;
 			}
 			if (NowActionStep >= 1) {
@@ -1422,7 +1422,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		
 		// 只有 VS NPC 或 VS PLAYER LOCAL 或 VS PLAYER NET HOST 有效
 		if (NowAttackResult == 1 || NowAttackResult == 2) {
-			if (SOLMEZA_GameProcess.GameMode == 1 || SOLMEZA_GameProcess.GameMode == 2 || SOLMEZA_GameProcess.GameMode == 4 && Game_CommonDefine.IsHost()) {
+			if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONE_PLAY || SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.VERSUS_PLAY || SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY && Game_CommonDefine.IsHost()) {
 				parseAttack();
 			}
 		} else if (NowAttackResult == 3) {
@@ -1501,7 +1501,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 			}
 			showRedScreen();
 			if (SOLMEZA_GlobalProcess.g_UseShake && PlayerType == 1) {
-				if (SOLMEZA_GameProcess.GameMode == 4) {
+				if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 					SOLMEZA_GlobalProcess.SendFifoMsg("Vibration", "1P");
 				} else {
 					if (PlayerID == 1) {
@@ -1738,7 +1738,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		}
 		
 		// 廣播網路數值
-		if (netSend == true && SOLMEZA_GameProcess.GameMode == 4 && Game_CommonDefine.IsHost()) {
+		if (netSend == true && SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY && Game_CommonDefine.IsHost()) {
 			SOLMEZA_GameProcess.SendFightVal();
 		}
 	}
@@ -2533,7 +2533,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		RedScreenTime = Time.time + 0.6f;
 		RedScreen.guiTexture.enabled = true;
 		// 調整畫面大小為全景 或 ２視窗控制
-		if (SOLMEZA_GameProcess.GameMode == 2) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.VERSUS_PLAY) {
 			// In split-screen mode 2 the flash covers half the width; other modes cover the full
 			// screen.
 			RedScreen.guiTexture.pixelInset = new Rect(-Screen.width / 4.0f, -Screen.height / 2.0f, Screen.width / 2.0f, Screen.height);
@@ -2578,7 +2578,7 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		
 		// In network play only the local boxer sends actions. The host also applies them at once,
 		// and other peers wait for the echo.
-		if (SOLMEZA_GameProcess.GameMode == 4) {
+		if (SOLMEZA_GameProcess.GameMode == SOLMEZA_GameProcess.ONLINE_PLAY) {
 			if (PlayerType == 1) {
 				NetLogic.sendNetAction(anim, immediately);
 				if (Game_CommonDefine.IsHost()) {
