@@ -272,9 +272,9 @@ public class SOLMEZA_GameData : MonoBehaviour
 
 		foreach (SOLMEZA_PlayerAction action in SOLMEZA_GlobalProcess.g_Actions)
 		{
-			// Only actions whose ActionType is 1 or 3 are saved. applyEditValue runs first, so the
+			// Only attack and dodge actions are saved. applyEditValue runs first, so the
 			// edited values are what get written.
-			if (action.ActionType == 1 || action.ActionType == 3) {
+			if (action.ActionType == (int)eActionStatus.ATTACK || action.ActionType == (int)eActionStatus.DODGE) {
 
 				action.applyEditValue();
 

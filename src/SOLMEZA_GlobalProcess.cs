@@ -783,7 +783,7 @@ public class SOLMEZA_GlobalProcess : MonoBehaviour
 					g_ActionKeys.Add(tempAction.AnimName,tempAction);
 					if(g_IsEditDevMode)
 					{
-						if(tempAction.ActionType == 1 || tempAction.ActionType ==3)
+						if(tempAction.ActionType == (int)eActionStatus.ATTACK || tempAction.ActionType == (int)eActionStatus.DODGE)
 							tempAction.initEidtValue();
 					}
 				}

@@ -216,7 +216,7 @@ public class SOLMEZA_PlayerCamera : MonoBehaviour {
         }
         Vector3 changePosition = Vector3.zero;
         //当前角色进攻
-        if(SelfProcess.getActionType() == 1)
+        if(SelfProcess.getActionType() == (int)eActionStatus.ATTACK)
         {
             //角色为必修绝技
             if(SelfProcess.isUniqueSkillAttack())
@@ -273,7 +273,7 @@ public class SOLMEZA_PlayerCamera : MonoBehaviour {
                 }
             }
         }
-        else if(SelfProcess.getActionType() == 4)
+        else if(SelfProcess.getActionType() == (int)eActionStatus.INJURE)
         {
             //角色为必修绝技受注
             if(SelfProcess.isUniqueInjure())

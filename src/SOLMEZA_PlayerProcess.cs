@@ -151,10 +151,10 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 			// 動作階段4
 		} else if (NowActionStep == 0) {
 			resetSpeicalParameters();
-			if (NowActionType == 1 && NowAttackType == 1) {
+			if (NowActionType == (int)eActionStatus.ATTACK && NowAttackType == 1) {
 				NextActionTime = Time.time - 1;
 			}
-			NowActionType = 0;
+			NowActionType = (int)eActionStatus.WAIT;
 		}
 	}
 	
@@ -451,9 +451,9 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 			}
 		}
 		
-		if (NowActionType == 0) {
+		if (NowActionType == (int)eActionStatus.WAIT) {
 			NextActionTime = Time.time;
-		} else if (NowActionType == 1) { // 攻擊動作
+		} else if (NowActionType == (int)eActionStatus.ATTACK) { // 攻擊動作
 			NextActionTime += SOLMEZA_GameData.AttackDelayTime;
 			
 			// 判斷是否施行個人技
@@ -1040,8 +1040,8 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		clearItemState();
 		
 		IsUniqueSkill = false;
-		NowActionType = 0;
-		NowStateType = 0;
+		NowActionType = (int)eActionStatus.WAIT;
+		NowStateType = (int)eActionStatus.WAIT;
 	}
 	
 	/**
