@@ -240,7 +240,7 @@ public class SOLMEZA_GameLogicClient : MonoBehaviour
 	    {
 		    // The callbacks must be registered before any Connect call, or the login result would
 		    // be missed.
-		    gameClient.SetLogLevel(15);
+		    gameClient.SetLogLevel(BraroDorLogLevel.ALL);
 		    gameClient.SetConnectCallback(OnConnect);
 		    gameClient.SetDisconnectCallback(OnDisconnect);
 		    gameClient.SetLogCallback(OnLog);

@@ -80,7 +80,7 @@ public class SOLMEZA_GameLogicServer : MonoBehaviour
 		
         if (gameServer != null)
         {
-            gameServer.SetLogLevel(15);
+            gameServer.SetLogLevel(BraroDorLogLevel.ALL);
             
             gameServer.SetConnectCallback(OnConnect);
             gameServer.SetDisconnectCallback(OnDisconnect);
