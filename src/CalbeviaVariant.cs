@@ -33,43 +33,43 @@ public class CalbeviaVariant
     public CalbeviaVariant()
     {
         // A NONE variant writes only its type byte.
-        type = 0;
+        type = (byte)VARIANTTYPE.NONE;
     }
 
     public CalbeviaVariant(byte val)
     {
-        type = 1;
+        type = (byte)VARIANTTYPE.BYTE;
         lval = val;
     }
 
     public CalbeviaVariant(Int16 val)
     {
-        type = 2;
+        type = (byte)VARIANTTYPE.INT16;
         lval = val;
     }
 
     public CalbeviaVariant(Int32 val)
     {
-        type = 3;
+        type = (byte)VARIANTTYPE.INT32;
         lval = val;
     }
 
     public CalbeviaVariant(Int64 val)
     {
-        type = 4;
+        type = (byte)VARIANTTYPE.INT64;
         lval = val;
     }
 
     public CalbeviaVariant(string val, bool bWide)
     {
         // The flag picks the tag only; in memory the string is stored the same way.
-        type = (byte)(bWide ? 6 : 5);
+        type = (byte)(bWide ? VARIANTTYPE.WSTRING : VARIANTTYPE.ASTRING);
         sval = val;
     }
 
     public CalbeviaVariant(byte[] val)
     {
-        type = 7;
+        type = (byte)VARIANTTYPE.BYTEARRAY;
         barray = new List<byte>();
         // Copies the input, so later changes to the caller's array do not affect this value. A
         // null array throws here.
@@ -99,19 +99,17 @@ public class CalbeviaVariant
 
     public Int64 GetInt64()
     {
-        return (Int64)lval;
+        return lval;
     }
 
     public string GetAString()
     {
-        if(type == 5)
+        if(type == (byte)VARIANTTYPE.ASTRING)
         {
-            // ASTRING
             return sval;
         }
-        else if(type == 6)
+        else if(type == (byte)VARIANTTYPE.WSTRING)
         {
-            // WSTRING
             if (sval != null)
             {
                 byte[] barry = System.Text.Encoding.UTF8.GetBytes(sval);
@@ -120,9 +118,8 @@ public class CalbeviaVariant
                 return new System.Text.ASCIIEncoding().GetString(barry, 0, barry.Length);
             }
         }
-        else if(type == 7)
+        else if(type == (byte)VARIANTTYPE.BYTEARRAY)
         {
-            // BYTEARRAY
             if (barray != null)
             {
                 return new System.Text.ASCIIEncoding().GetString(barray.ToArray(), 0, barray.Count);
@@ -138,9 +135,8 @@ public class CalbeviaVariant
 
     public string GetWString()
     {
-        if (type == 5)
+        if (type == (byte)VARIANTTYPE.ASTRING)
         {
-            // ASTRING
             if (sval != null)
             {
                 byte[] barry = System.Text.Encoding.ASCII.GetBytes(sval);
@@ -149,14 +145,12 @@ public class CalbeviaVariant
                 return new System.Text.UTF8Encoding().GetString(barry, 0, barry.Length);
             }
         }
-        else if (type == 6) 
+        else if (type == (byte)VARIANTTYPE.WSTRING) 
         {
-            // WSTRING
             return sval;
         }
-        else if (type == 7)
+        else if (type == (byte)VARIANTTYPE.BYTEARRAY)
         {
-            // BYTEARRAY
             if (barray != null)
             {
                 return new System.Text.UTF8Encoding().GetString(barray.ToArray(), 0, barray.Count);
@@ -171,21 +165,21 @@ public class CalbeviaVariant
 
     public List<byte> GetByteList()
     {
-        if (type == 5)
+        if (type == (byte)VARIANTTYPE.ASTRING)
         {
             if (sval != null)
             {
                 return new List<byte>(System.Text.Encoding.ASCII.GetBytes(sval));
             }
         }
-        else if (type == 6)
+        else if (type == (byte)VARIANTTYPE.WSTRING)
         {
             if (sval != null)
             {
                 return new List<byte>(System.Text.Encoding.UTF8.GetBytes(sval));
             }
         }
-        else if (type == 7)
+        else if (type == (byte)VARIANTTYPE.BYTEARRAY)
         {
             // Returns the stored list itself, not a copy, so changes by the caller alter this
             // value.
@@ -201,21 +195,21 @@ public class CalbeviaVariant
 
     public byte[] GetBytes()
     {
-        if (type == 5)
+        if (type == (byte)VARIANTTYPE.ASTRING)
         {
             if (sval != null)
             {
                 return System.Text.Encoding.ASCII.GetBytes(sval);
             }
         }
-        else if (type == 6)
+        else if (type == (byte)VARIANTTYPE.WSTRING)
         {
             if (sval != null)
             {
                 return System.Text.Encoding.UTF8.GetBytes(sval);
             }
         }
-        else if (type == 7)
+        else if (type == (byte)VARIANTTYPE.BYTEARRAY)
         {
             return barray.ToArray();
         }
