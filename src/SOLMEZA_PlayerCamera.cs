@@ -254,19 +254,19 @@ public class SOLMEZA_PlayerCamera : MonoBehaviour {
                     RandomCamTime = 0;
                     //摄像机机位
                     CameraSmoothTime = 0.4f;
-                    if (SelfProcess.getAttackPart() == 1)
+                    if (SelfProcess.getAttackPart() == (int)eAttackPart.HEAD)
                     {
                         changePosition = transform.TransformPoint(CameraMovePosition1);
                     }
-                    else if (SelfProcess.getAttackPart() == 2)
+                    else if (SelfProcess.getAttackPart() == (int)eAttackPart.BODY)
                     {
                         changePosition = transform.TransformPoint(CameraMovePosition2);
                     }
-                    else if (SelfProcess.getAttackPart() == 3)
+                    else if (SelfProcess.getAttackPart() == (int)eAttackPart.HALF_HEAD)
                     {
                         changePosition = transform.TransformPoint(CameraMovePosition3);
                     }
-                    else if (SelfProcess.getAttackPart() == 4)
+                    else if (SelfProcess.getAttackPart() == (int)eAttackPart.HALF_BODY)
                     {
                         changePosition = transform.TransformPoint(CameraMovePosition4);
                     }

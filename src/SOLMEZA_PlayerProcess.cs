@@ -1448,9 +1448,9 @@ public class SOLMEZA_PlayerProcess : MonoBehaviour
 		
 		int attackDir = EnemyProcess.getAttackDir();
 		int attackPart = EnemyProcess.getAttackPart();
-		// Part 2 leads to the front-facing fall and get-up; every other part leads to the
+		// A body hit leads to the front-facing fall and get-up; every other part leads to the
 		// back-facing one.
-		if (attackPart == 2) {
+		if (attackPart == (int)eAttackPart.BODY) {
 			KOStateType = 1;
 		} else {
 			KOStateType = 2;
